@@ -1,0 +1,21 @@
+using UnityEngine;
+public class EyeLinerPainterTool : MakeupTool1
+{
+    public void setData(int indexd)
+    {
+        _sourcetexIndex = indexd;
+        resetImage();
+    }
+
+    void resetImage()
+    {
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/toolIcon/icon_eyeline" + _sourcetexIndex + ".png", (obj) =>
+        {
+            if (obj != null)
+            {
+                tool_default_Image.sprite = obj as Sprite;
+            }
+        });
+
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine.Events;
+[System.SerializableAttribute]
+public class MyUnityEventParameter:UnityEvent<int>
+{
+    
+}

@@ -1,0 +1,54 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class LevelPopManager  : PopUpUIManager
+{
+	private static string _showPage = null;
+	private string soundPath = null;
+	private string audioGuid = null;
+
+	public static void ShowLevelPop(string showpage)
+	{
+		_showPage = showpage;
+		PopUpUIManager.Show ("LevelPop",null);
+	}
+
+	public static void ShowLevelPop(string showpage,System.Action cb)
+	{
+		_showPage = showpage;
+		PopUpUIManager.Show ("LevelPop",cb);
+	}
+	protected override void Awake ()
+	{
+		base.Awake ();
+		var itemPopUp = PopUp.Find (_showPage);
+		if (itemPopUp) 
+		{
+			itemPopUp.gameObject.SetActive(true);
+		}
+
+		soundPath = "LevelPop/" + _showPage;
+		AudioClip mClip = Resources.Load<AudioClip>(soundPath);
+		if (mClip)
+		{
+			audioGuid = AudioManager.Instance.PlayMusic(mClip, 1);
+		}
+
+		StartCoroutine(delayClose(mClip.length));
+	}
+
+	private IEnumerator delayClose(float lengthd)
+	{
+		yield return new WaitForSeconds(lengthd);
+		Close();
+	}
+
+	protected override void Close ()
+	{
+		AudioManager.Instance.StopMusicByGUID(audioGuid);
+		base.Close ();
+	}
+}

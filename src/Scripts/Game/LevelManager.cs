@@ -1,0 +1,31 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelManager : GamePageManager
+{
+    public UIController uiController;
+
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+
+    protected override void Init()
+    {
+    }
+
+    protected override void OnLoadingRemoved()
+    {
+        ShowSceneLock(GameData.Instance.CurrentLevelId, delegate { });
+    }
+
+    protected override void OnUnlockContents()
+    {
+    }
+
+    protected override void OnUnlockLevels()
+    {
+    }
+}
