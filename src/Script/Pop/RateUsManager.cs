@@ -10,7 +10,7 @@ public class RateUsManager : PopUpUIManager {
 	private int _cancelClickTime = 0;
 
 	public static void Show() {
-		RateUsManager.Show("RateUs");
+		RateUsManager.Show("RateUs",null);
 	}
 
 	public static void Show(Action cb) {

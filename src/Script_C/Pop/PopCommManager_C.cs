@@ -17,7 +17,7 @@ public class PopCommManager_C : PopUpUIManager {
         if (!_isShowing) {
             _isShowing = true;
             s_showType = type;
-            PopCommManager_C.Show("PopupComm_C");
+            PopCommManager_C.Show("PopupComm_C",null);
         }
     }
 
@@ -25,7 +25,7 @@ public class PopCommManager_C : PopUpUIManager {
         if (!_isShowing) {
             _isShowing = true;
             s_showType = type;
-            PopCommManager_C.Show("PopupComm_C");
+            PopCommManager_C.Show("PopupComm_C",null);
             _callBack = cb;
             _callBackClose = cbc;
         }

@@ -36,7 +36,7 @@ public class SecondTools : MonoBehaviour
             });
     }
     
-    public void hideTools(float delay)
+    public void hideTools(float delay = 0)
     { 
       
         this.transform.DOLocalMoveX(-200, 1.0f)

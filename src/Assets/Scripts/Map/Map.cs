@@ -173,7 +173,7 @@ public class Map : MonoBehaviour
 	{
 		yield return new WaitForSeconds(2f);
 		if (m_toCompleteId>0) {
-			GameData.Instance.completeLevel(m_toCompleteId);
+			GameData.Instance.completeLevel(m_toCompleteId,1);
 		}
 	}
 

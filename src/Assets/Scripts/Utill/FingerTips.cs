@@ -36,7 +36,7 @@ public class FingerTips : MonoBehaviour
     /// <summary>
     /// 显示提示
     /// </summary>
-    public void showTips(Vector3 startPos, Vector3 toPos, float tweenTime, int loopCount)
+    public void showTips(Vector3 startPos, Vector3 toPos, float tweenTime, int loopCount = -1)
     {
         transform.position = startPos;
 

@@ -42,7 +42,7 @@ public class ToolsPlate : MonoBehaviour
     /// <summary>
     /// 隐藏道具
     /// </summary>
-    public void hideTools(float delay)
+    public void hideTools(float delay = 0)
     {
         touchBlockLayer.gameObject.SetActive(true);
 
