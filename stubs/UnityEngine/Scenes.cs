@@ -27,6 +27,8 @@ namespace UnityEngine
 		static Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 		static Dictionary<string, Object> s_Art = new Dictionary<string, Object>();
 
+		static Resources() { if (ArtMaker == null) ArtMaker = Art.Make; }
+
 		public static string ResourcesFolder { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
