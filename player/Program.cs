@@ -1,10 +1,17 @@
-// The start: does the Unity player's part for the game's scripts (see README).
+// The start: boots the launch scene (or the scene named on the command line) and reads a person's
+// commands, one a line, until quit or the game ends.
+using System;
+
 namespace Player
 {
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
+			Runner.Boot(args.Length > 0 ? args[0] : "LanchPage");
+			string line;
+			while (!UnityEngine.Application.QuitRequested && (line = Console.ReadLine()) != null)
+				if (!Runner.Command(line)) break;
 			return 0;
 		}
 	}

@@ -44,7 +44,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		/// <summary>Runs like the editor's play mode, so the game takes its editor branches (no device bridge).</summary>
-		public static RuntimePlatform platform = RuntimePlatform.LinuxEditor;
+		public static RuntimePlatform platform = RuntimePlatform.WindowsEditor;
 		public static bool isEditor { get { return true; } }
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate = 30;

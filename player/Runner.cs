@@ -1,0 +1,232 @@
+// The Unity player's part: boots a scene, runs the frame loop at a fixed 1/30 s step, and turns a
+// person's typed commands into pointer events and key presses. The tests call the same functions.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+	public static class Runner
+	{
+		public const float FrameTime = 1f / 30f;
+		/// <summary>Every line the game logged since the boot (tests read it).</summary>
+		public static readonly List<string> Log = new List<string>();
+		public static bool Echo = true;
+
+		public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+		/// <summary>Starts the game at a scene, as pressing Play on it in the editor.</summary>
+		public static void Boot(string scene)
+		{
+			Log.Clear();
+			Debug.Output = line => { Log.Add(line); if (Echo) Console.WriteLine(line); };
+			Registry.Install();
+			SceneManager.LoadScene(scene);
+			RunUntilIdle();
+		}
+
+		public static void Step() { Engine.Step(FrameTime); }
+
+		/// <summary>Runs until nothing is pending for half a second, or for at most maxSeconds of frames.</summary>
+		public static void RunUntilIdle(float maxSeconds = 20)
+		{
+			int idle = 0;
+			for (int frame = 0; frame < maxSeconds / FrameTime && !Application.QuitRequested; frame++)
+			{
+				Step();
+				idle = Engine.HasPendingWork() ? 0 : idle + 1;
+				if (idle >= 15) return;
+			}
+		}
+
+		public static void Wait(float seconds)
+		{
+			for (int frame = 0; frame < seconds / FrameTime && !Application.QuitRequested; frame++) Step();
+		}
+
+		/// <summary>The active object named so (or found by a path with '/'), topmost first; null when none.</summary>
+		public static GameObject Find(string nameOrPath)
+		{
+			if (nameOrPath.Contains("/"))
+			{
+				GameObject g = GameObject.Find(nameOrPath);
+				if (g != null) return g;
+			}
+			foreach (Transform root in Engine.Roots().Reverse())
+			{
+				if (!root.gameObject.activeInHierarchy) continue;
+				Queue<Transform> q = new Queue<Transform>();
+				q.Enqueue(root);
+				while (q.Count > 0)
+				{
+					Transform t = q.Dequeue();
+					if (!t.gameObject.activeSelf) continue;
+					if (t.gameObject.name == nameOrPath || (nameOrPath.Contains("/") && Path(t).EndsWith("/" + nameOrPath))) return t.gameObject;
+					for (int i = 0; i < t.childCount; i++) q.Enqueue(t.GetChild(i));
+				}
+			}
+			return null;
+		}
+		static string Path(Transform t) { return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name; }
+
+		static Vector2 ScreenOf(GameObject go)
+		{
+			Camera cam = Camera.main;
+			Vector3 p = go.transform.position;
+			return cam != null ? (Vector2)cam.WorldToScreenPoint(p) : new Vector2(Screen.width / 2f, Screen.height / 2f);
+		}
+
+		static PointerEventData Data(Vector2 pos, Vector2 press, GameObject go)
+		{
+			return new PointerEventData { position = pos, pressPosition = press, pointerPress = go };
+		}
+
+		/// <summary>Pointer down, up and click on the object (or its nearest parent that handles them).</summary>
+		public static bool Tap(string nameOrPath)
+		{
+			GameObject go = Find(nameOrPath);
+			if (go == null) { Say("nothing named '" + nameOrPath + "'"); return false; }
+			Vector2 pos = ScreenOf(go);
+			Input.SetPointer(pos, true);
+			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, Data(pos, pos, go), (h, d) => h.OnPointerDown((PointerEventData)d));
+			Step();
+			Input.SetPointer(pos, false);
+			if (go) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, Data(pos, pos, go), (h, d) => h.OnPointerUp((PointerEventData)d));
+			if (go) ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, Data(pos, pos, go), (h, d) => h.OnPointerClick((PointerEventData)d));
+			RunUntilIdle();
+			return true;
+		}
+
+		/// <summary>Drags the object to the other's world position; with scrub, rubs back and forth over the target's area before letting go.</summary>
+		public static bool Drag(string from, string to, bool scrub = false)
+		{
+			GameObject a = Find(from), b = Find(to);
+			if (a == null) { Say("nothing named '" + from + "'"); return false; }
+			if (b == null) { Say("nothing named '" + to + "'"); return false; }
+			Vector2 start = ScreenOf(a);
+			List<Vector2> path = new List<Vector2>();
+			Vector2 end = ScreenOf(b);
+			for (int i = 1; i <= 12; i++) path.Add(Vector2.Lerp(start, end, i / 12f));
+			if (scrub) path.AddRange(ScrubPath(b, end));
+			Input.SetPointer(start, true);
+			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(a, Data(start, start, a), (h, d) => h.OnPointerDown((PointerEventData)d));
+			Step();
+			GameObject dragger = ExecuteEvents.GetEventHandler<IBeginDragHandler>(a);
+			PointerEventData data = Data(path[0], start, a);
+			data.delta = path[0] - start;
+			data.dragging = true;
+			data.pointerDrag = dragger;
+			if (dragger != null) ExecuteEvents.Execute<IBeginDragHandler>(dragger, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+			Vector2 last = start;
+			foreach (Vector2 p in path)
+			{
+				data.delta = p - last;
+				data.position = p;
+				last = p;
+				Input.SetPointer(p, true);
+				if (dragger) ExecuteEvents.Execute<IDragHandler>(dragger, data, (h, d) => h.OnDrag((PointerEventData)d));
+				Step();
+			}
+			data.dragging = false;
+			if (dragger) ExecuteEvents.Execute<IEndDragHandler>(dragger, data, (h, d) => h.OnEndDrag((PointerEventData)d));
+			Input.SetPointer(last, false);
+			if (a) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(a, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+			RunUntilIdle();
+			return true;
+		}
+
+		// Back and forth over the target's area (its collider, sprite or UI rect), in screen space.
+		static IEnumerable<Vector2> ScrubPath(GameObject target, Vector2 centre)
+		{
+			Vector2 half = new Vector2(40, 40);
+			Collider2D col = target.GetComponent<Collider2D>();
+			SpriteRenderer sr = target.GetComponent<SpriteRenderer>();
+			Bounds? bounds = col != null ? col.bounds : (sr != null && sr.sprite != null ? sr.bounds : (Bounds?)null);
+			if (bounds.HasValue) half = bounds.Value.extents * Camera.PixelsPerUnit;
+			List<Vector2> l = new List<Vector2>();
+			for (int pass = 0; pass < 2; pass++)
+				for (int row = 0; row <= 8; row++)
+				{
+					float y = centre.y - half.y + 2 * half.y * row / 8f;
+					for (int i = 0; i <= 8; i++)
+					{
+						float t = i / 8f;
+						if ((row + pass) % 2 == 1) t = 1 - t;
+						l.Add(new Vector2(centre.x - half.x + 2 * half.x * t, y));
+					}
+				}
+			return l;
+		}
+
+		public static void Key(string key)
+		{
+			KeyCode code;
+			if (!Enum.TryParse(key, true, out code)) { Say("no key '" + key + "'"); return; }
+			Input.PressKey(code);
+			RunUntilIdle();
+		}
+
+		/// <summary>The active objects of the scene, indented, with their components.</summary>
+		public static string Tree()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (Transform r in Engine.Roots()) Tree(r, 0, sb);
+			return sb.ToString();
+		}
+		static void Tree(Transform t, int depth, StringBuilder sb)
+		{
+			if (!t.gameObject.activeSelf) return;
+			IEnumerable<string> comps = t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name);
+			sb.Append(new string(' ', depth * 2)).Append(t.name);
+			if (comps.Any()) sb.Append("  [").Append(string.Join(", ", comps)).Append(']');
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++) Tree(t.GetChild(i), depth + 1, sb);
+		}
+
+		static void Say(string line) { Debug.Output("> " + line); }
+
+		/// <summary>Runs one typed command; false when the player should end.</summary>
+		public static bool Command(string line)
+		{
+			string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return true;
+			switch (w[0])
+			{
+				case "tap":
+					if (w.Length < 2) break;
+					Tap(string.Join(" ", w.Skip(1)));
+					return !Application.QuitRequested;
+				case "drag":
+				case "scrub":
+					int to = Array.IndexOf(w, w[0] == "drag" ? "to" : "on");
+					if (to < 2 || to == w.Length - 1) break;
+					Drag(string.Join(" ", w.Skip(1).Take(to - 1)), string.Join(" ", w.Skip(to + 1)), w[0] == "scrub");
+					return !Application.QuitRequested;
+				case "key":
+					if (w.Length < 2) break;
+					Key(w[1]);
+					return !Application.QuitRequested;
+				case "wait":
+					float s;
+					if (w.Length < 2 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out s)) break;
+					Wait(s);
+					return !Application.QuitRequested;
+				case "tree":
+					Console.Write(Tree());
+					return true;
+				case "scene":
+					Say("scene " + Scene);
+					return true;
+				case "quit":
+					return false;
+			}
+			Say("commands: tap NAME | drag NAME to NAME | scrub NAME on NAME | key escape | wait SECONDS | tree | scene | quit");
+			return true;
+		}
+	}
+}
