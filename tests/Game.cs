@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -15,8 +17,34 @@ namespace Tests
 			string dir = Path.Combine(Path.GetTempPath(), "mermaid-tests", Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("MERMAID_DATA_PATH", dir);
 			Engine.Reset();
+			Application.QuitRequested = false;
 			PlayerPrefs.Reload();
 			GameData.Instance.loadDatas();
+			UnlockManager.instance.loadData();
+			DressData.Instance.initData(true);
+		}
+
+		/// <summary>A fresh start at a scene, as the player's command line does.</summary>
+		public static void Boot(string scene)
+		{
+			FreshStart();
+			Runner.Echo = false;
+			Runner.Boot(scene);
+		}
+
+		/// <summary>The test's own purchase: the billing stand-in reports it paid, as the store would after a real payment.</summary>
+		public static void Buy(string iapId)
+		{
+			PluginManager.Instance.TestCompletePurchase(iapId);
+			Runner.RunUntilIdle();
+		}
+
+		public static bool Logged(string text) { return Runner.Log.Any(l => l.Contains(text)); }
+
+		/// <summary>No script threw while the test ran.</summary>
+		public static void NoErrors()
+		{
+			Assert.DoesNotContain(Runner.Log, l => l.StartsWith("Exception:") || l.StartsWith("Error:"));
 		}
 	}
 }
