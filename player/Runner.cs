@@ -26,6 +26,8 @@ namespace Player
 			Log.Clear();
 			Debug.Output = line => { Log.Add(line); if (Echo) Console.WriteLine(line); };
 			Registry.Install();
+			int level = Array.IndexOf(MySceneManager.LevelScenes, scene);
+			if (level >= 0) GameData.Instance.CurrentLevelId = level + 1;
 			SceneManager.LoadScene(scene);
 			RunUntilIdle();
 		}

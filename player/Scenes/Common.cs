@@ -39,6 +39,19 @@ namespace Player
 			return c.gameObject;
 		}
 
+		[Prefab("DialogPop")]
+		static GameObject DialogPop()
+		{
+			Canvas c = Build.Canvas("DialogPop");
+			GameObject pushOut = Build.Ui("pushOut", c.transform, 0, -250, 800, 200);
+			Image mask = Build.Image("Mask", pushOut.transform, 0, 0, 800, 200);
+			Build.Image("TextBg", mask.transform, 0, 0, 800, 200);
+			Build.Ui("TalkText", pushOut.transform, 0, 0, 700, 150).Add<Text>();
+			Build.Image("next", pushOut.transform, 350, -60, 80, 80).Add<UIButtonDown>();
+			c.Add<DialogPopManager>();
+			return c.gameObject;
+		}
+
 		[Prefab("LoadingMask")]
 		static GameObject LoadingMaskPrefab()
 		{
