@@ -21,7 +21,7 @@ namespace Player
 		public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
 		/// <summary>Starts the game at a scene, as pressing Play on it in the editor.</summary>
-		public static void Boot(string scene)
+		public static void Boot(string scene, float runSeconds = 20)
 		{
 			Log.Clear();
 			Debug.Output = line => { Log.Add(line); if (Echo) Console.WriteLine(line); };
@@ -29,7 +29,7 @@ namespace Player
 			int level = Array.IndexOf(MySceneManager.LevelScenes, scene);
 			if (level >= 0) GameData.Instance.CurrentLevelId = level + 1;
 			SceneManager.LoadScene(scene);
-			RunUntilIdle();
+			RunUntilIdle(runSeconds);
 		}
 
 		public static void Step() { Engine.Step(FrameTime); }

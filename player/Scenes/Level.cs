@@ -33,10 +33,10 @@ namespace Player
 			return card;
 		}
 
-		/// <summary>A ToolsPlate on the left, with its touch block layer.</summary>
+		/// <summary>A ToolsPlate, with its touch block layer, under an anchor on the left (it slides in to its local x 0).</summary>
 		public static ToolsPlate Plate(Canvas canvas, string name = "ToolsPlate")
 		{
-			GameObject go = Build.Ui(name, canvas.transform, -440, 0, 120, 700);
+			GameObject go = Build.Ui(name, Build.Ui(name + "_anchor", canvas.transform, -440, 0, 120, 700).transform, 0, 0, 120, 700);
 			ToolsPlate plate = go.Add<ToolsPlate>();
 			plate.touchBlockLayer = Build.Image("touchBlockLayer", go.transform, 0, 0, 120, 700).transform;
 			plate.touchBlockLayer.gameObject.SetActive(false);
@@ -62,10 +62,10 @@ namespace Player
 			return m;
 		}
 
-		/// <summary>The panel the second-tool strips are loaded into.</summary>
+		/// <summary>The panel the second-tool strips are loaded into, under an anchor on the left.</summary>
 		public static SecondTools Second(Canvas canvas, string name = "SecondTools")
 		{
-			return Build.Ui(name, canvas.transform, -440, 0, 120, 700).Add<SecondTools>();
+			return Build.Ui(name, Build.Ui(name + "_anchor", canvas.transform, -440, 0, 120, 700).transform, 0, 0, 120, 700).Add<SecondTools>();
 		}
 
 		/// <summary>A zone of targets: an object holding one box collider per name (world units).</summary>

@@ -18,7 +18,7 @@ public class LevelManager : GamePageManager
 
     protected override void OnLoadingRemoved()
     {
-        ShowSceneLock(GameData.Instance.CurrentLevelId, delegate { });
+        ShowSceneLock(GameData.Instance.CurrentLevelId, uiController.StartGame);
     }
 
     protected override void OnUnlockContents()
