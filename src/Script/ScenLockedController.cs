@@ -55,6 +55,11 @@ public class ScenLockedController : MonoBehaviour {
 		Remove();
 	}
 
+	void OnDestroy() {
+		Messenger.RemoveListener("event_unlock_levels", Remove);
+		Messenger.RemoveListener("event_unlock_full", Remove);
+	}
+
 	public void OnClickMap() {
 		MySceneManager.Instance.replaceSceneNoAds("Map", true, 0.2f);
 	}
