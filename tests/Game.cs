@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -16,12 +17,20 @@ namespace Tests
 		{
 			string dir = Path.Combine(Path.GetTempPath(), "mermaid-tests", Guid.NewGuid().ToString("N"));
 			Environment.SetEnvironmentVariable("MERMAID_DATA_PATH", dir);
-			Engine.Reset();
-			Application.QuitRequested = false;
-			PlayerPrefs.Reload();
+			Restart();
 			GameData.Instance.loadDatas();
 			UnlockManager.instance.loadData();
 			DressData.Instance.initData(true);
+		}
+
+		/// <summary>A new start of the game on the same save: new engine, prefs read again, a new GameData (its MayNext and rate-us count live in memory).</summary>
+		public static void Restart()
+		{
+			Engine.Reset();
+			Application.QuitRequested = false;
+			AudioListener.volume = 1;
+			PlayerPrefs.Reload();
+			typeof(GameData).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
 		/// <summary>A fresh start at a scene, as the player's command line does.</summary>

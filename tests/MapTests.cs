@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -8,13 +7,6 @@ namespace Tests
 {
 	public class MapTests
 	{
-		// A new start of the game also makes a new GameData (its MayNext and rate-us count live only in memory).
-		static void Boot(string scene)
-		{
-			typeof(GameData).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			Game.Boot(scene);
-		}
-
 		// A level's page manager (not started) over the booted scene, to ask for its scene lock.
 		static GamePageManager Page()
 		{
@@ -28,7 +20,7 @@ namespace Tests
 		[Fact]
 		public void LevelOneOpensOnAFreshSaveAndLevelTwoAfterTheFirstIsDone()
 		{
-			Boot("Map");
+			Game.Boot("Map");
 			Runner.Tap("level2");
 			Assert.Equal("Map", Runner.Scene);
 			Assert.NotNull(Runner.Find("level2/mask"));
@@ -48,7 +40,7 @@ namespace Tests
 		[Fact]
 		public void SceneLockStaysUntilTheTestPaysThenTheLevelBegins()
 		{
-			Boot("Map");
+			Game.Boot("Map");
 			bool began = false;
 			Page().ShowSceneLock(2, () => began = true);
 			Runner.RunUntilIdle();
@@ -71,7 +63,7 @@ namespace Tests
 		[Fact]
 		public void MapButtonLeavesTheLockWithAnInterstitialOnlyAfterALevelWithoutNoAds()
 		{
-			Boot("Map");
+			Game.Boot("Map");
 			for (int i = 0; i < 3; i++)
 			{
 				if (i == 1) GameData.Instance.setCharacterPosition(1);
@@ -94,7 +86,7 @@ namespace Tests
 		[Fact]
 		public void RateUsShowsOnMapAfterTheThirdCompletedLevel()
 		{
-			Boot("Map");
+			Game.Boot("Map");
 			GameData.Instance.setCharacterPosition(1);
 			GameData.Instance.setCharacterPosition(2);
 			Runner.Boot("Map");
@@ -109,7 +101,7 @@ namespace Tests
 		[Fact]
 		public void HomeAsksFirstAndMusicOffSurvivesARestart()
 		{
-			Boot("Map");
+			Game.Boot("Map");
 			Runner.Tap("btn_home");
 			Runner.Tap("Cancel");
 			Assert.Equal("Map", Runner.Scene);
@@ -122,10 +114,7 @@ namespace Tests
 			Game.NoErrors();
 
 			// a restart on the same save
-			Engine.Reset();
-			PlayerPrefs.Reload();
-			typeof(GameData).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-			AudioListener.volume = 1;
+			Game.Restart();
 			Runner.Boot("LanchPage");
 			Assert.Equal(0f, AudioListener.volume);
 			Runner.Boot("Map");

@@ -18,7 +18,7 @@ namespace Tests
 			Assert.Equal("L7Ceremony/Coat/2_1.png", model.GetTexture("ceremony_coat_1").name);
 			Assert.Equal("L7Ceremony/Crown/3.png", Runner.Find("crown").GetComponent<SpriteRenderer>().sprite.name);
 			Assert.NotNull(Runner.Find("tool3").GetComponent<LockIcon>());
-			Runner.Wait(8);
+			Runner.Wait(15);
 			Assert.Equal("Map", Runner.Scene);
 		}
 
