@@ -104,42 +104,57 @@ namespace Player
 			return true;
 		}
 
-		/// <summary>Drags the object to the other's world position; with scrub, rubs back and forth over the target's area before letting go.</summary>
+		/// <summary>Drags the object to the other's world position (or through several: "A to B", each followed as it moves); with scrub, rubs back and forth over the last one's area before letting go.</summary>
 		public static bool Drag(string from, string to, bool scrub = false)
 		{
-			GameObject a = Find(from), b = Find(to);
+			GameObject a = Find(from);
 			if (a == null) { Say("nothing named '" + from + "'"); return false; }
-			if (b == null) { Say("nothing named '" + to + "'"); return false; }
+			List<GameObject> legs = new List<GameObject>();
+			foreach (string leg in to.Split(new[] { " to " }, StringSplitOptions.None))
+			{
+				legs.Add(Find(leg));
+				if (legs[legs.Count - 1] == null) { Say("nothing named '" + leg + "'"); return false; }
+			}
 			Vector2 start = ScreenOf(a);
-			List<Vector2> path = new List<Vector2>();
-			Vector2 end = ScreenOf(b);
-			for (int i = 1; i <= 12; i++) path.Add(Vector2.Lerp(start, end, i / 12f));
-			if (scrub) path.AddRange(ScrubPath(b, end));
+			IEnumerator<Vector2> path = DragPath(start, legs, scrub).GetEnumerator();
+			path.MoveNext();
 			Input.SetPointer(start, true);
 			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(a, Data(start, start, a), (h, d) => h.OnPointerDown((PointerEventData)d));
 			Step();
 			GameObject dragger = ExecuteEvents.GetEventHandler<IBeginDragHandler>(a);
-			PointerEventData data = Data(path[0], start, a);
-			data.delta = path[0] - start;
+			PointerEventData data = Data(path.Current, start, a);
+			data.delta = path.Current - start;
 			data.dragging = true;
 			data.pointerDrag = dragger;
 			if (dragger != null) ExecuteEvents.Execute<IBeginDragHandler>(dragger, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
 			Vector2 last = start;
-			foreach (Vector2 p in path)
+			do
 			{
+				Vector2 p = path.Current;
 				data.delta = p - last;
 				data.position = p;
 				last = p;
 				Input.SetPointer(p, true);
 				if (dragger) ExecuteEvents.Execute<IDragHandler>(dragger, data, (h, d) => h.OnDrag((PointerEventData)d));
 				Step();
-			}
+			} while (path.MoveNext());
 			data.dragging = false;
 			if (dragger) ExecuteEvents.Execute<IEndDragHandler>(dragger, data, (h, d) => h.OnEndDrag((PointerEventData)d));
 			Input.SetPointer(last, false);
 			if (a) ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(a, data, (h, d) => h.OnPointerUp((PointerEventData)d));
 			RunUntilIdle();
 			return true;
+		}
+
+		// 12 steps to each target where it is at that frame, then the scrub over the last.
+		static IEnumerable<Vector2> DragPath(Vector2 p, List<GameObject> legs, bool scrub)
+		{
+			foreach (GameObject g in legs)
+			{
+				Vector2 from = p;
+				for (int i = 1; i <= 12; i++) yield return p = Vector2.Lerp(from, ScreenOf(g), i / 12f);
+			}
+			if (scrub) foreach (Vector2 s in ScrubPath(legs[legs.Count - 1], p)) yield return s;
 		}
 
 		// Back and forth over the target's area (its collider, sprite or UI rect), in screen space.

@@ -78,7 +78,7 @@ public class MiniGameDrag : CollisionTriggerTool
 
     protected override void OnDragToolBegin(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData)
     {
-        base.OnDragToolEnd(drag, eventData);
+        base.OnDragToolBegin(drag, eventData);
         m_OndragbeganEvent.Invoke();
     }
 }
