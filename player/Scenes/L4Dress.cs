@@ -1,0 +1,92 @@
+// Level 4 (L4Dress), as its Unity scene held it: L4PageManger, DressContent with the Bones2D model,
+// the make-up renderers, the five target zones and the Next button, DressUIManger, a plate of five
+// drop tools (T1DragCheck, each calling toolNONHover) and the Dress2nd strips the tools open.
+using UnityEngine;
+using UnityEngine.UI;
+using Bones2D;
+
+namespace Player
+{
+	public static class L4Dress
+	{
+		[Scene("L4Dress")]
+		static void Scene()
+		{
+			Canvas canvas = Level.Base();
+			Build.Go("DontDestory").Add<DontDestroy>();
+			GameObject root = Build.Go("Content");
+			DressContent content = root.Add<DressContent>();
+
+			// the model: DontDestroyMark keeps it (under /DontDestory) when the level ends
+			GameObject model = Build.Go("model", Build.Go("L4Model", root.transform, 1.5f, -0.3f).transform);
+			content._model = model.Add<Animator>();
+			model.Add<Armature>();
+			model.Add<DontDestroyMark>();
+			content._emptySkin = new Texture2D(4, 4) { name = "emptySkin" };
+			content._matailmuiltAlpha = new Material(Shader.Find("Sprites/Default"));
+			content._hidemouth = Build.Go("hidemouth", model.transform, 0, 2.2f);
+			content.lipstick_2 = Build.Go("lipstick_2", model.transform, 0, 2.2f);
+			content._makeEyeshadow = Renderers(model, "eyeshadow", 2);
+			content._makeEyeliner = Renderers(model, "eyeliner", 2);
+			content._makeEyelash = Renderers(model, "eyelash", 2);
+			content._makeBlush = Renderers(model, "blush", 1)[0];
+			content._makeLipstick = Renderers(model, "lipstick", 6);
+			content._topsprite = Build.Go("top", model.transform, 0, 2.8f).Add<SpriteRenderer>();
+
+			// the zones the tools and their strip items are dropped on
+			content.topZone = Level.Zone("topZone", model.transform, 0, 2.7f, 1.4f, 0.8f);
+			content.dressZone = Level.Zone("dressZone", model.transform, 0, 1.2f, 1.6f, 1.4f);
+			content.tailZone = Level.Zone("tailZone", model.transform, 0, -0.6f, 1.2f, 1.6f);
+			content.finZone = Level.Zone("finZone", model.transform, 0, -2.2f, 1.8f, 1f);
+			content.bagZone = Level.Zone("bagZone", model.transform, 1.3f, 0.6f, 0.8f, 0.8f);
+			content.bagZone.gameObject.Add<SpriteRenderer>();
+			Transform[] zones = { content.topZone, content.dressZone, content.tailZone, content.finZone, content.bagZone };
+
+			// Level.Plate and Level.Second slide to local x 0: they sit in holders on the left
+			content.secondTools = Level.Second(canvas);
+			Holder(canvas, content.secondTools, "SecondLayer");
+			ToolsPlate plate = Level.Plate(canvas);
+			Holder(canvas, plate, "ToolsLayer");
+			content._toolsPlate = plate;
+			DressUIManger ui = Build.Ui("DressUI", canvas.transform).Add<DressUIManger>();
+			ui.toolsPlate = plate;
+			ui.lockSprite = Resources.Load<Sprite>("UI/lock");
+			content._ui = ui;
+			for (int i = 0; i < 5; i++)
+			{
+				T1DragCheck tool = Level.Tool<T1DragCheck>(plate, "tool" + (i + 1), 240 - i * 120);
+				tool.collidersContainer = zones[i];
+				Build.Wire(tool.onHoverCollisionsEvt, content, "tool" + (i + 1) + "ONHover");
+			}
+
+			content._nextBtn = Launch.Button("btn_next", canvas, 440, -300).gameObject.GetComponent<UIButtonDown>();
+			content._nextBtn.Add<UIButtonShow>();
+			Level.TitleCard(canvas, 4, content);
+			Build.Go("L4PageManger").Add<L4PageManger>()._scene = content;
+		}
+
+		static SpriteRenderer[] Renderers(GameObject model, string name, int count)
+		{
+			SpriteRenderer[] r = new SpriteRenderer[count];
+			for (int i = 0; i < count; i++) r[i] = Build.Go(name + (i + 1), model.transform, 0, 2.2f).Add<SpriteRenderer>();
+			return r;
+		}
+
+		static void Holder(Canvas canvas, Component panel, string name)
+		{
+			GameObject holder = Build.Ui(name, canvas.transform, -440, 0, 120, 700);
+			panel.transform.SetParent(holder.transform, false);
+			panel.transform.localPosition = Vector3.zero;
+		}
+
+		/// <summary>A strip of five items; the loader shows the part's icons.</summary>
+		[Prefab("Dress2nd/Top"), Prefab("Dress2nd/Dress"), Prefab("Dress2nd/Tail"), Prefab("Dress2nd/Fin"), Prefab("Dress2nd/Bag")]
+		static GameObject Strip(string path)
+		{
+			string part = path.Substring("Dress2nd/".Length);
+			GameObject strip = Level.Strip(part, 5);
+			strip.GetComponent<ToolsImageLoader>().imagePrefix = "Dress2nd/" + part.ToLower() + "_";
+			return strip;
+		}
+	}
+}
