@@ -54,11 +54,7 @@ namespace Player
 
 			MiniGame(canvas, content);
 
-			// the plate tools: a holder on the left, as ToolsPlate pops to local x 0
-			Transform holder = Build.Ui("toolsHolder", canvas.transform, -440, 0, 120, 700).transform;
 			ToolsPlate plate = Level.Plate(canvas);
-			plate.transform.SetParent(holder, false);
-			plate.transform.localPosition = Vector3.zero;
 			content.toolsPlate = content._UICanver.toolsPlate = plate;
 
 			CleanTool tool1 = Level.Tool<CleanTool>(plate, "tool1", 280);

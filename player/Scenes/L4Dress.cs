@@ -42,11 +42,8 @@ namespace Player
 			content.bagZone.gameObject.Add<SpriteRenderer>();
 			Transform[] zones = { content.topZone, content.dressZone, content.tailZone, content.finZone, content.bagZone };
 
-			// Level.Plate and Level.Second slide to local x 0: they sit in holders on the left
 			content.secondTools = Level.Second(canvas);
-			Holder(canvas, content.secondTools, "SecondLayer");
 			ToolsPlate plate = Level.Plate(canvas);
-			Holder(canvas, plate, "ToolsLayer");
 			content._toolsPlate = plate;
 			DressUIManger ui = Build.Ui("DressUI", canvas.transform).Add<DressUIManger>();
 			ui.toolsPlate = plate;
@@ -70,13 +67,6 @@ namespace Player
 			SpriteRenderer[] r = new SpriteRenderer[count];
 			for (int i = 0; i < count; i++) r[i] = Build.Go(name + (i + 1), model.transform, 0, 2.2f).Add<SpriteRenderer>();
 			return r;
-		}
-
-		static void Holder(Canvas canvas, Component panel, string name)
-		{
-			GameObject holder = Build.Ui(name, canvas.transform, -440, 0, 120, 700);
-			panel.transform.SetParent(holder.transform, false);
-			panel.transform.localPosition = Vector3.zero;
 		}
 
 		/// <summary>A strip of five items; the loader shows the part's icons.</summary>

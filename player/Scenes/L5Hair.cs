@@ -50,15 +50,8 @@ namespace Player
 			hair._makeEyelash = Parts("eyelash", 2, hair._model);
 			hair._hidemouth = Part("hidemouth", hair._model).gameObject;
 
-			// The plate and the panel slide to local x 0 (popTools): each sits under an anchor on the left.
 			hair.secondTools = Level.Second(canvas);
 			ToolsPlate plate = Level.Plate(canvas);
-			foreach (Component panel in new Component[] { hair.secondTools, plate })
-				if (panel.transform.parent == canvas.transform)
-				{
-					panel.transform.SetParent(Build.Ui(panel.name + "_anchor", canvas.transform, -440, 0).transform, false);
-					panel.transform.localPosition = Vector3.zero;
-				}
 			hair._toolsPlate = plate;
 			HairUIManger ui = canvas.Add<HairUIManger>();
 			ui.toolsPlate = plate;
