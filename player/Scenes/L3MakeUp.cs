@@ -40,11 +40,7 @@ namespace Player
 			}
 			scene.eyeShadowZone = Level.Zone("eyeShadowZone", face, 0, 3.4f, 3, 2.4f);
 
-			// the plate on the left edge (its pop moves it to local x 0 in a left-anchored parent)
-			Transform left = Build.Ui("left", canvas.transform, -440, 0, 120, 700).transform;
 			ToolsPlate plate = Level.Plate(canvas);
-			plate.transform.SetParent(left, false);
-			plate.transform.localPosition = Vector3.zero;
 			scene._makeToolsPlate = plate;
 			PaintOnceTool t1 = Tool(plate, scene, "tool1", 220, "eyeshadow", "L3Makeup/shadow/c/", scene._eyeshadowPainter_c);
 			Build.Wire(t1.onToolStart, scene, "onmodelCloseEye");
@@ -54,12 +50,10 @@ namespace Player
 			Tool(plate, scene, "tool4", -110, "blush", "L3Makeup/blush/", scene._blushPainter_o);
 			Tool(plate, scene, "tool5", -220, "lipstick", "L3Makeup/lipstick/{0}/", scene._lipstickPainter);
 			scene.secondTools = Level.Second(canvas);
-			scene.secondTools.transform.SetParent(left, false);
-			scene.secondTools.transform.localPosition = Vector3.zero;
 
 			L6MakeDressUi ui = Build.Go("UIManager").Add<L6MakeDressUi>();
 			ui.toolsPlate = plate;
-			// lockSprite left unset: the stand-in's Image does not bring a RectTransform, so LockIcon.SetLocked would throw on its lock image
+			ui.lockSprite = Resources.Load<Sprite>("UI/lock");
 			scene._l6UI = ui;
 			scene._nextbtn = Launch.Button("btn_next", canvas, 440, -300).GetComponent<UIButtonDown>();
 			scene._nextbtn.Add<UIButtonShow>();
