@@ -8,7 +8,8 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
-			Runner.Boot(args.Length > 0 ? args[0] : "LanchPage");
+			// a second argument: the seconds to run before the first command (20 at most by default)
+			Runner.Boot(args.Length > 0 ? args[0] : "LanchPage", args.Length > 1 ? float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture) : 20);
 			string line;
 			while (!UnityEngine.Application.QuitRequested && (line = Console.ReadLine()) != null)
 				if (!Runner.Command(line)) break;

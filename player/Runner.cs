@@ -20,8 +20,8 @@ namespace Player
 
 		public static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
-		/// <summary>Starts the game at a scene, as pressing Play on it in the editor.</summary>
-		public static void Boot(string scene)
+		/// <summary>Starts the game at a scene, as pressing Play on it in the editor, and runs it until idle or for at most run seconds.</summary>
+		public static void Boot(string scene, float run = 20)
 		{
 			Log.Clear();
 			Debug.Output = line => { Log.Add(line); if (Echo) Console.WriteLine(line); };
@@ -29,7 +29,7 @@ namespace Player
 			int level = Array.IndexOf(MySceneManager.LevelScenes, scene);
 			if (level >= 0) GameData.Instance.CurrentLevelId = level + 1;
 			SceneManager.LoadScene(scene);
-			RunUntilIdle();
+			RunUntilIdle(run);
 		}
 
 		public static void Step() { Engine.Step(FrameTime); }
