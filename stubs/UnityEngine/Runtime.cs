@@ -58,7 +58,8 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		/// <summary>As the editor's project Assets folder: the game writes its screenshot beside it (its parent).</summary>
+		public static string dataPath { get { return Path.Combine(AppContext.BaseDirectory, "Assets"); } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static void OpenURL(string url) { Debug.Log("[Application.OpenURL] " + url); }
 		public static void Quit() { Debug.Log("[Application.Quit]"); QuitRequested = true; }

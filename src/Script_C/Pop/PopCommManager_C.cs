@@ -43,17 +43,21 @@ public class PopCommManager_C : PopUpUIManager {
         });
     }
     protected override void Confrim(){
+        System.Action cb = _callBack;
+        _callBack = _callBackClose = null;
         base.Confrim ();
         _isShowing = false;
-        if (_callBack!=null) {
-            _callBack();
+        if (cb!=null) {
+            cb();
         }
     }
     protected override void Close(){
+        System.Action cbc = _callBackClose;
+        _callBack = _callBackClose = null;
         _isShowing = false;
         base.Close ();
-        if (_callBackClose!=null) {
-            _callBackClose();
+        if (cbc!=null) {
+            cbc();
         }
     }
     protected override void OnDisable(){

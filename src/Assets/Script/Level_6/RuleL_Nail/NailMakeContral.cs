@@ -163,7 +163,7 @@ public class NailMakeContral : MonoBehaviour
             StartCoroutine (TakingPhoto ());
             _btnNext.RemoveListener (onNextBtnClick);
             _btnClose.RemoveListener (onCloseBtnClick);
-            _btnConfirm.AddListener (onCloseBtnClick);
+            _btnConfirm.RemoveListener (onCloseBtnClick);
             PopCommManager_C.Show (4, () => {
                 _isAddtoAll = true;
                 Close ();
