@@ -54,8 +54,8 @@ namespace Player
 			nail._fingerNails = new SpriteRenderer[5];
 			for (int i = 0; i < 5; i++) nail._fingerNails[i] = Build.Sprite("nail" + (i + 1), nails, at[i, 0], at[i, 1], 0.4f, 0.5f);
 
-			nail.secondTools = Left(Level.Second(canvas), canvas);
-			ToolsPlate plate = Left(Level.Plate(canvas), canvas);
+			nail.secondTools = Level.Second(canvas);
+			ToolsPlate plate = Level.Plate(canvas);
 			nail._makeToolsPlate = plate;
 			L6NailUi ui = canvas.Add<L6NailUi>();
 			ui.toolsPlate = plate;
@@ -130,14 +130,6 @@ namespace Player
 			pop._btnConfirm = Build.Image("Confirm", popUp, 300, 300, 80, 80).Add<UIButtonDown>();
 			pop._nail2ndTools = Build.Ui("nail2ndTools", popUp, 0, -360, 700, 120).Add<SecondToolsPop>();
 			return pop;
-		}
-
-		// The plate and panel slide to local x 0 when they pop: they sit in a holder on the left of the screen.
-		static T Left<T>(T panel, Canvas canvas) where T : Component
-		{
-			panel.transform.SetParent(Build.Ui(panel.name + "Holder", canvas.transform, -440, 0, 120, 700).transform, false);
-			panel.transform.localPosition = Vector3.zero;
-			return panel;
 		}
 
 		static RenderTexturePainter Painter(string name, Transform parent)
