@@ -125,8 +125,10 @@ namespace Player
 			data.pointerDrag = dragger;
 			if (dragger != null) ExecuteEvents.Execute<IBeginDragHandler>(dragger, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
 			Vector2 last = start;
-			foreach (Vector2 p in path)
+			int k = 0;
+			foreach (Vector2 q in path)
 			{
+				Vector2 p = q + (b ? ScreenOf(b) - end : Vector2.zero) * Math.Min(1f, ++k / 12f); // follows a target that moves meanwhile
 				data.delta = p - last;
 				data.position = p;
 				last = p;

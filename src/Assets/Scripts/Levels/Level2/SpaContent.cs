@@ -466,6 +466,7 @@ public class SpaContent : MonoBehaviour
         if(_circleFingerTip!=null)
         {
             _circleFingerTip.speed = 0;
+            _circleFingerTip.transform.DOKill();
             _circleFingerTip.transform.DOScale(Vector3.zero,0.4f);
             _circleFingerTip = null;
         }
