@@ -24,15 +24,9 @@ namespace Player
 			ui.lockSprite = Resources.Load<Sprite>("lock");
 			Level.TitleCard(canvas, 2, spa);
 
-			// ToolsPlate and SecondTools come in to local x 0: they sit in an anchor at the screen's left.
-			Transform left = Build.Ui("left", canvas.transform, -440, 0).transform;
 			ToolsPlate plate = Level.Plate(canvas);
-			plate.transform.SetParent(left, false);
-			plate.transform.localPosition = Vector3.zero;
 			spa.toolsPlate = ui.toolsPlate = plate;
 			spa.secondTools = Level.Second(canvas);
-			spa.secondTools.transform.SetParent(left, false);
-			spa.secondTools.transform.localPosition = Vector3.zero;
 
 			// The model and her face (world units, under the content).
 			Animator model = Build.Go("model", root.transform, 10, 0).Add<Animator>();

@@ -96,7 +96,7 @@ namespace Player
 			return root;
 		}
 
-		[Prefab("Hair2nd/Count5"), Prefab("Nail2ndTools/HorCount5"), Prefab("Spa2ndTools/SpaMask")]
+		[Prefab("Hair2nd/Count5"), Prefab("Nail2ndTools/HorCount5")]
 		static GameObject Count5(string path) { return Strip(path, 5, path.Contains("Hor")); }
 
 		[Prefab("Hair2nd/Count10"), Prefab("Nail2ndTools/HorCount10")]
