@@ -76,6 +76,53 @@ namespace Player
 		}
 		static string Path(Transform t) { return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name; }
 
+		/// <summary>Why a pointer cannot reach the object where it stands: off the screen, or a raycast target drawn over it (a lock, a pop-up's mask); null when it can.</summary>
+		public static string Unreachable(GameObject go)
+		{
+			Vector2 p = ScreenOf(go);
+			if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) return go.name + " is off the screen";
+			if (go.GetComponentInParent<Canvas>() == null) return null;
+			Vector3 world = Camera.main != null ? Camera.main.ScreenToWorldPoint(p) : (Vector3)p;
+			bool above = false;
+			foreach (Transform t in DrawOrder())
+			{
+				if (t == go.transform) { above = true; continue; }
+				if (!above || t.IsChildOf(go.transform) || go.transform.IsChildOf(t)) continue;
+				UnityEngine.UI.Graphic g = t.GetComponent<UnityEngine.UI.Graphic>();
+				if (g == null || !g.enabled || !g.raycastTarget || g.rectTransform == null || !Blocks(t)) continue;
+				ICanvasRaycastFilter f = t.GetComponent<ICanvasRaycastFilter>();
+				if (f != null && !f.IsRaycastLocationValid(p, Camera.main)) continue;
+				Vector3 scale = t.lossyScale;
+				if (Mathf.Abs(scale.x) < 1e-6f || Mathf.Abs(scale.y) < 1e-6f) continue;
+				Rect r = g.rectTransform.rect;
+				Vector3 local = t.InverseTransformPoint(world);
+				if (r.Contains(new Vector2(local.x, local.y))) return go.name + " is covered by " + t.name;
+			}
+			return null;
+		}
+		static bool Blocks(Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				CanvasGroup cg = t.GetComponent<CanvasGroup>();
+				if (cg != null && !cg.blocksRaycasts) return false;
+			}
+			return true;
+		}
+		// Active objects in the order they are drawn: roots in order, each depth first; later ones are on top.
+		static IEnumerable<Transform> DrawOrder()
+		{
+			Stack<Transform> stack = new Stack<Transform>();
+			foreach (Transform root in Engine.Roots().Reverse()) stack.Push(root);
+			while (stack.Count > 0)
+			{
+				Transform t = stack.Pop();
+				if (!t.gameObject.activeSelf) continue;
+				yield return t;
+				for (int i = t.childCount - 1; i >= 0; i--) stack.Push(t.GetChild(i));
+			}
+		}
+
 		static Vector2 ScreenOf(GameObject go)
 		{
 			Camera cam = Camera.main;
@@ -93,6 +140,8 @@ namespace Player
 		{
 			GameObject go = Find(nameOrPath);
 			if (go == null) { Say("nothing named '" + nameOrPath + "'"); return false; }
+			string why = Unreachable(go);
+			if (why != null) { Say(why); return false; }
 			Vector2 pos = ScreenOf(go);
 			Input.SetPointer(pos, true);
 			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, Data(pos, pos, go), (h, d) => h.OnPointerDown((PointerEventData)d));
@@ -109,6 +158,8 @@ namespace Player
 		{
 			GameObject a = Find(from);
 			if (a == null) { Say("nothing named '" + from + "'"); return false; }
+			string why = Unreachable(a);
+			if (why != null) { Say(why); return false; }
 			List<GameObject> legs = new List<GameObject>();
 			foreach (string leg in to.Split(new[] { " to " }, StringSplitOptions.None))
 			{

@@ -37,7 +37,7 @@ namespace Tests
 		public static void Boot(string scene)
 		{
 			FreshStart();
-			Runner.Echo = false;
+			Runner.Echo = Environment.GetEnvironmentVariable("MERMAID_ECHO") != null;
 			Runner.Boot(scene);
 		}
 

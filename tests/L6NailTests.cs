@@ -77,7 +77,9 @@ namespace Tests
 			Runner.Tap("Next");
 			Runner.Tap("Confirm");
 			Texture2D photo = pop.FinishTex;
-			Runner.Tap("NailMakePop/PopUp/Confirm");
+			// a second press on the designer's Confirm (its handler, as the question's mask now covers the button)
+			Runner.Find("NailMakePop/PopUp/Confirm").GetComponent<UIButtonDown>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Runner.RunUntilIdle();
 			Assert.Same(photo, pop.FinishTex);
 			Runner.Tap("Cancel");
 			SpriteRenderer[] nails = Nails();

@@ -70,6 +70,7 @@ namespace Tests
 				if (i == 2) UnlockManager.instance.isAdsUnlocked = true;
 				Page().ShowSceneLock(2, null);
 				Runner.RunUntilIdle();
+				Runner.Tap("miniStore/Close");
 				Runner.Tap("btn_map");
 				Assert.Equal("Map", Runner.Scene);
 				Assert.Equal(i == 0 ? 0 : 1, Count("screen salon2.0_map, interstitial requested"));

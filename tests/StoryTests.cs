@@ -40,7 +40,7 @@ namespace Tests
 			Assert.True(Line("story1_3") < Line("story2_1"));
 			// the next button closed page 1 at once: its sound comes before page 2
 			Assert.InRange(Line("Tools/button36"), Line("story2_1"), Line("story2_2"));
-			Assert.Equal(1, Runner.Log.FindAll(l => l.EndsWith("story2_2")).Count);
+			Assert.Single(Runner.Log.FindAll(l => l.EndsWith("story2_2")));
 			Assert.True(atina.color.a < 0.05f && sit.color.a >= 1);
 			foreach (string op in new[] { "op1", "op2", "op3", "op4", "op5", "op6", "op7" }) Assert.Contains(op, gigi.state.History);
 		}

@@ -87,7 +87,7 @@ namespace Player
 			Build.Go("PageManager").Add<L6NailPageManager>()._scene = nail;
 		}
 
-		// The nail designer pop-up, off screen (x 768) until tool4 drops on a nail.
+		// The nail designer pop-up, parked at x 768 (off the screen) until tool4 drops on a nail.
 		static NailMakeContral Designer(Canvas canvas, L6NailScene scene, L6NailUi ui)
 		{
 			GameObject root = Build.Ui("NailMakePop", canvas.transform, 768, 0, Screen.width, Screen.height);
@@ -95,7 +95,8 @@ namespace Player
 			NailMakeContral pop = root.Add<NailMakeContral>();
 			pop._nailScene = scene;
 			pop._l6UI = ui;
-			Build.Image("Mask", root.transform, 0, 0, Screen.width, Screen.height);
+			// the mask as wide as the designer, so that parked at x 768 it leaves the screen
+			Build.Image("Mask", root.transform, 0, 0, 2 * (768 - Screen.width / 2), Screen.height);
 			Transform popUp = Build.Ui("PopUp", root.transform, 0, 0, 700, 700).transform;
 
 			// The nail being designed: the two painters between the photo's corner marks, the stone layer and the strip items' target.

@@ -83,14 +83,15 @@ namespace Player
 			ToolsImageLoader loader = root.Add<ToolsImageLoader>();
 			Build.Image("done", root.transform, 0, -330, 80, 60);
 			loader.content = Build.Ui("content", root.transform, 0, 0, 120, 700).transform;
+			float step = Mathf.Min(110, 620f / count), size = step - 10;
 			for (int i = 0; i < count; i++)
 			{
-				float off = 280 - i * 110;
-				GameObject item = Build.Ui("item" + (i + 1), loader.content, horizontal ? -off : 0, horizontal ? 0 : off, 100, 100);
+				float off = step * (count - 1) / 2f - i * step;
+				GameObject item = Build.Ui("item" + (i + 1), loader.content, horizontal ? -off : 0, horizontal ? 0 : off, size, size);
 				item.Add<Image>();
 				item.Add<UGUIDrag>();
 				CollisionClickTool tool = item.Add<CollisionClickTool>();
-				tool.tool_default_Image = Build.Image("icon", item.transform, 0, 0, 90, 90);
+				tool.tool_default_Image = Build.Image("icon", item.transform, 0, 0, size, size);
 				tool.tool_done_img = Build.Image("done", item.transform, 30, -30, 40, 40);
 			}
 			return root;
