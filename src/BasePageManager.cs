@@ -1,7 +1,7 @@
-// Replacement for the game's own BasePageManager (missing), doing the real work: a page starts by
-// preloading, and once the scene's objects have all started (a frame later) it calls PreLoadComplete.
+// The game's own BasePageManager (missing from the first commit): a page starts by preloading, which
+// ends by calling PreLoadComplete. Scenes hold their page manager last, so the scene's other objects
+// have started by then.
 using UnityEngine;
-using System.Collections;
 
 public class BasePageManager : MonoBehaviour
 {
@@ -14,13 +14,6 @@ public class BasePageManager : MonoBehaviour
 
 	protected void StartPreLoad()
 	{
-		StartCoroutine(PreLoad());
-	}
-
-	private IEnumerator PreLoad()
-	{
-		// let every object of the new scene run its Start (LevelClassManager, the content) first
-		yield return null;
 		PreLoadComplete();
 	}
 

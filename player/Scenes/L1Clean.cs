@@ -18,7 +18,6 @@ namespace Player
 		{
 			Canvas canvas = Level.Base();
 			L2SpaEtcScene content = Build.Go("L1Content").Add<L2SpaEtcScene>();
-			Build.Go("PageManager").Add<L2PageManager>()._scene = content;
 			content._UICanver = canvas.Add<L2SpaEtcUIManager>();
 			content._normalSprMat = new Material(Shader.Find("Sprites/Default"));
 			Level.TitleCard(canvas, 1, content);
@@ -86,6 +85,7 @@ namespace Player
 			tool5.collidersContainer = tail;
 			Level.Mask(tool5);
 			Build.Wire(tool5.OnfinishToolevent, content, "onTailDirtCleanfinish", tool5);
+			Build.Go("PageManager").Add<L2PageManager>()._scene = content;
 		}
 
 		// The plate the rubbish goes on: it slides in from the bottom right, from off the screen.

@@ -16,10 +16,7 @@ namespace Player
 			GameObject root = Build.Go("Content");
 			root.transform.localPosition = new Vector3(0, 0, 50);
 			SpaContent spa = root.Add<SpaContent>();
-			SpaPageManager page = Build.Go("SpaPageManager").Add<SpaPageManager>();
-			page._scene = spa;
 			SpaUIManager ui = canvas.Add<SpaUIManager>();
-			page._ui = ui;
 			spa._UICanver = ui;
 			ui.lockSprite = Resources.Load<Sprite>("lock");
 			Level.TitleCard(canvas, 2, spa);
@@ -142,6 +139,9 @@ namespace Player
 			brush.tempPaintCanvas = maskStroke;
 			brush._checkers = brushCheck;
 			Build.Wire(brush.onAllFinishEvent, spa, "onfinishBrushMask");
+			SpaPageManager page = Build.Go("SpaPageManager").Add<SpaPageManager>();
+			page._scene = spa;
+			page._ui = ui;
 		}
 
 		static GameObject Bubble()

@@ -58,10 +58,10 @@ namespace Player
 			scene._nextbtn = Launch.Button("btn_next", canvas, 440, -300).GetComponent<UIButtonDown>();
 			scene._nextbtn.Add<UIButtonShow>();
 
+			Level.TitleCard(canvas, 3, scene);
 			L6PageManager page = Build.Go("PageManager").Add<L6PageManager>();
 			page._scene = scene;
 			page._ui = ui;
-			Level.TitleCard(canvas, 3, scene);
 		}
 
 		// A face painter (RenderAlpha, a collider for its area) and, beside it, the template painter its colour is stamped from.
