@@ -97,6 +97,10 @@ public class LockIcon : MonoBehaviour, IPointerClickHandler
                     {
                         SetUnlocked();
                     }
+                    else
+                    {
+                        OnAdsFailedHandler(AdType.AD_UNLOCK);
+                    }
                 });
             }
         }
