@@ -91,7 +91,7 @@ namespace Player
 		static GameObject PhotoBox()
 		{
 			GameObject go = PopUp<PhotoBoxManager>("photoBox", "Download", "Close");
-			Build.Ui("photo", go.transform.Find("PopUp"), 0, 40, 512, 384).Add<RawImage>();
+			Build.Ui("photo", go.transform.Find("PopUp"), 0, 60, 480, 260).Add<RawImage>().raycastTarget = false;
 			return go;
 		}
 

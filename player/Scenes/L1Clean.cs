@@ -114,7 +114,7 @@ namespace Player
 		// holds a hidden image of each item, and each item's events go to the mini-game's handlers.
 		static void MiniGame(Canvas canvas, L2SpaEtcScene content)
 		{
-			GameObject panel = Build.Image("MiniGame", canvas.transform, 0, 0, 1024, 768).gameObject;
+			GameObject panel = Build.Ui("MiniGame", canvas.transform, 0, 0, 1024, 768);
 			panel.transform.localScale = Vector3.zero;
 			L1MiniGameContral game = panel.Add<L1MiniGameContral>();
 			content._minigame = game;
