@@ -588,7 +588,7 @@ public class CeremonyContent : MonoBehaviour
         c.enabled = true;
       }
 
-	  if(_hovertool.toolName.StartsWith("coat"))
+	  if(_hovertool.get2ndIconName.StartsWith("coat"))
 	        AudioManager.Instance.PlaySoundEffect("Level_7/you're the real princess now", 1f, 0f);
       //出个tools particles
       showToolParticles(_hovertool.collidersContainer.transform.position);

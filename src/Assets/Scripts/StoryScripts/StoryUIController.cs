@@ -14,6 +14,7 @@ public class StoryUIController : MonoBehaviour
     void Start()
     {
         AudioManager.Instance.PlayBgMusic(bgMusic,true);
+        storyAnimation.OnPlayEnd += OnPlayEnd;
     }
 
     
