@@ -43,21 +43,18 @@ public class PopCommManager_C : PopUpUIManager {
         });
     }
     protected override void Confrim(){
-        System.Action cb = _callBack;
-        _callBack = _callBackClose = null;
+        _callBackClose = null;
         base.Confrim ();
         _isShowing = false;
-        if (cb!=null) {
-            cb();
+        if (_callBack!=null) {
+            _callBack();
         }
     }
     protected override void Close(){
-        System.Action cbc = _callBackClose;
-        _callBack = _callBackClose = null;
         _isShowing = false;
         base.Close ();
-        if (cbc!=null) {
-            cbc();
+        if (_callBackClose!=null) {
+            _callBackClose();
         }
     }
     protected override void OnDisable(){
