@@ -26,11 +26,11 @@ namespace Player
 			content._matailmuiltAlpha = new Material(Shader.Find("Sprites/Default"));
 			content._hidemouth = Build.Go("hidemouth", model.transform, 0, 2.2f);
 			content.lipstick_2 = Build.Go("lipstick_2", model.transform, 0, 2.2f);
-			content._makeEyeshadow = Renderers(model, "eyeshadow", 2);
-			content._makeEyeliner = Renderers(model, "eyeliner", 2);
-			content._makeEyelash = Renderers(model, "eyelash", 2);
-			content._makeBlush = Renderers(model, "blush", 1)[0];
-			content._makeLipstick = Renderers(model, "lipstick", 6);
+			content._makeEyeshadow = Build.Renderers("eyeshadow", 2, model.transform, 0, 2.2f);
+			content._makeEyeliner = Build.Renderers("eyeliner", 2, model.transform, 0, 2.2f);
+			content._makeEyelash = Build.Renderers("eyelash", 2, model.transform, 0, 2.2f);
+			content._makeBlush = Build.Renderers("blush", 1, model.transform, 0, 2.2f)[0];
+			content._makeLipstick = Build.Renderers("lipstick", 6, model.transform, 0, 2.2f);
 			content._topsprite = Build.Go("top", model.transform, 0, 2.8f).Add<SpriteRenderer>();
 
 			// the zones the tools and their strip items are dropped on
@@ -60,13 +60,6 @@ namespace Player
 			content._nextBtn.Add<UIButtonShow>();
 			Level.TitleCard(canvas, 4, content);
 			Build.Go("L4PageManger").Add<L4PageManger>()._scene = content;
-		}
-
-		static SpriteRenderer[] Renderers(GameObject model, string name, int count)
-		{
-			SpriteRenderer[] r = new SpriteRenderer[count];
-			for (int i = 0; i < count; i++) r[i] = Build.Go(name + (i + 1), model.transform, 0, 2.2f).Add<SpriteRenderer>();
-			return r;
 		}
 
 		/// <summary>A strip of five items; the loader shows the part's icons.</summary>

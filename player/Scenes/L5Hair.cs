@@ -41,14 +41,14 @@ namespace Player
 			hair._model.Add<Bones2D.Armature>();
 			hair._emptySkin = Resources.Load<Texture2D>("L3Makeup/emptyskin");
 			hair._matailmuiltAlpha = new Material(Shader.Find("Custom/MultiAlpha"));
-			hair._topsprite = Part("top", hair._model);
-			hair._changeBagSprite = Part("bag", hair._model);
-			hair._makeBlush = Part("blush", hair._model);
-			hair._makeLipstick = Parts("lipstick", 6, hair._model);
-			hair._makeEyeshadow = Parts("eyeshadow", 2, hair._model);
-			hair._makeEyeliner = Parts("eyeliner", 2, hair._model);
-			hair._makeEyelash = Parts("eyelash", 2, hair._model);
-			hair._hidemouth = Part("hidemouth", hair._model).gameObject;
+			hair._topsprite = Build.Renderer("top", hair._model.transform);
+			hair._changeBagSprite = Build.Renderer("bag", hair._model.transform);
+			hair._makeBlush = Build.Renderer("blush", hair._model.transform);
+			hair._makeLipstick = Build.Renderers("lipstick", 6, hair._model.transform);
+			hair._makeEyeshadow = Build.Renderers("eyeshadow", 2, hair._model.transform);
+			hair._makeEyeliner = Build.Renderers("eyeliner", 2, hair._model.transform);
+			hair._makeEyelash = Build.Renderers("eyelash", 2, hair._model.transform);
+			hair._hidemouth = Build.Renderer("hidemouth", hair._model.transform).gameObject;
 
 			hair.secondTools = Level.Second(canvas);
 			ToolsPlate plate = Level.Plate(canvas);
@@ -89,17 +89,6 @@ namespace Player
 			Build.Go("PageManager").Add<L5PageManger>()._scene = hair;
 		}
 
-		static SpriteRenderer Part(string name, Component parent)
-		{
-			return Build.Go(name, parent.transform).Add<SpriteRenderer>();
-		}
-
-		static SpriteRenderer[] Parts(string name, int count, Component parent)
-		{
-			SpriteRenderer[] parts = new SpriteRenderer[count];
-			for (int i = 0; i < count; i++) parts[i] = Part(name + (i + 1), parent);
-			return parts;
-		}
 
 		// The foam bubble the shampoo leaves (a prefab held by the tool).
 		static GameObject Bubble()

@@ -27,13 +27,13 @@ namespace Player
 			nail._emptySkin = Resources.Load<Texture2D>("L3Makeup/emptyskin");
 			nail._matailmuiltAlpha = new Material(Shader.Find("Custom/MultiAlpha"));
 			nail._matHairColor = new Material(Shader.Find("Custom/Hue"));
-			nail._topsprite = Part("top", nail._makeModel);
-			nail._changeBagSprite = Part("bag", nail._makeModel);
-			nail._makeBlush = Part("blush", nail._makeModel);
-			nail._makeLipstick = Parts("lipstick", 6, nail._makeModel);
-			nail._makeEyeshadow = Parts("eyeshadow", 2, nail._makeModel);
-			nail._makeEyeliner = Parts("eyeliner", 2, nail._makeModel);
-			nail._makeEyelash = Parts("eyelash", 2, nail._makeModel);
+			nail._topsprite = Build.Renderer("top", nail._makeModel.transform);
+			nail._changeBagSprite = Build.Renderer("bag", nail._makeModel.transform);
+			nail._makeBlush = Build.Renderer("blush", nail._makeModel.transform);
+			nail._makeLipstick = Build.Renderers("lipstick", 6, nail._makeModel.transform);
+			nail._makeEyeshadow = Build.Renderers("eyeshadow", 2, nail._makeModel.transform);
+			nail._makeEyeliner = Build.Renderers("eyeliner", 2, nail._makeModel.transform);
+			nail._makeEyelash = Build.Renderers("eyelash", 2, nail._makeModel.transform);
 
 			// The hand (its parent slides in after the dialog), its fingernails and the zones the tools drop on.
 			Transform hand = Build.Go("hand", Build.Go("handRoot", content.transform).transform, 1, -0.5f).transform;
@@ -142,18 +142,6 @@ namespace Player
 			p.canvasWidth = 127;
 			p.canvasHeight = 278;
 			return p;
-		}
-
-		static SpriteRenderer Part(string name, Component parent)
-		{
-			return Build.Go(name, parent.transform).Add<SpriteRenderer>();
-		}
-
-		static SpriteRenderer[] Parts(string name, int count, Component parent)
-		{
-			SpriteRenderer[] parts = new SpriteRenderer[count];
-			for (int i = 0; i < count; i++) parts[i] = Part(name + (i + 1), parent);
-			return parts;
 		}
 	}
 }

@@ -31,17 +31,17 @@ namespace Player
 			content._matailmuiltAlpha = new Material(Shader.Find("Custom/MultiAlpha"));
 			content._matHairColor = new Material(Shader.Find("Custom/Hue"));
 			content._hidemouth = Build.Go("hidemouth", model.transform, 0, 2.2f);
-			content._topsprite = Part("top", model, 0, 1.4f);
-			content._changeBagSprite = Part("bag", model, 1.3f, 0.6f);
-			content._makeBlush = Part("blush", model, 0, 2.2f);
-			content._makeLipstick = Renderers("lipstick", 6, model);
-			content._makeEyeshadow = Renderers("eyeshadow", 2, model);
-			content._makeEyeliner = Renderers("eyeliner", 2, model);
-			content._makeEyelash = Renderers("eyelash", 2, model);
-			content._CeremenoyCrownSpr = Part("Crown", model, 0, 2.7f);
-			content._CeremenoyNecklaceSpr = Part("Necklace", model, 0, 1.8f);
-			content._CeremenoyBraceletSpr = Part("Bracelet", model, 1, 0.8f);
-			content._CeremenoyStaffSpr = Part("Staff", model, -1.1f, 0.6f);
+			content._topsprite = Build.Renderer("top", model.transform, 0, 1.4f);
+			content._changeBagSprite = Build.Renderer("bag", model.transform, 1.3f, 0.6f);
+			content._makeBlush = Build.Renderer("blush", model.transform, 0, 2.2f);
+			content._makeLipstick = Build.Renderers("lipstick", 6, model.transform, 0, 2.2f);
+			content._makeEyeshadow = Build.Renderers("eyeshadow", 2, model.transform, 0, 2.2f);
+			content._makeEyeliner = Build.Renderers("eyeliner", 2, model.transform, 0, 2.2f);
+			content._makeEyelash = Build.Renderers("eyelash", 2, model.transform, 0, 2.2f);
+			content._CeremenoyCrownSpr = Build.Renderer("Crown", model.transform, 0, 2.7f);
+			content._CeremenoyNecklaceSpr = Build.Renderer("Necklace", model.transform, 0, 1.8f);
+			content._CeremenoyBraceletSpr = Build.Renderer("Bracelet", model.transform, 1, 0.8f);
+			content._CeremenoyStaffSpr = Build.Renderer("Staff", model.transform, -1.1f, 0.6f);
 
 			// the zones the tools are dropped on
 			Transform[] zones =
@@ -73,18 +73,6 @@ namespace Player
 			content._nextBtn.Add<UIButtonShow>();
 			Level.TitleCard(canvas, 7, content);
 			Build.Go("L7PageManger").Add<L7PageManger>()._scene = content;
-		}
-
-		static SpriteRenderer Part(string name, GameObject model, float x = 0, float y = 2.2f)
-		{
-			return Build.Go(name, model.transform, x, y).Add<SpriteRenderer>();
-		}
-
-		static SpriteRenderer[] Renderers(string name, int count, GameObject model)
-		{
-			SpriteRenderer[] r = new SpriteRenderer[count];
-			for (int i = 0; i < count; i++) r[i] = Part(name + (i + 1), model);
-			return r;
 		}
 
 		/// <summary>A Ceremony strip of five items; the content names them and gives them the atlas icons.</summary>

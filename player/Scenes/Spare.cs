@@ -1,6 +1,5 @@
 // Scenes for scripts that no scene of the game names (issue "Scripts that no scene of the game names"):
 // the dating page and the generic level template, each with what its host would give it.
-using System.Linq;
 using Bones2D;
 using UnityEngine;
 
@@ -20,29 +19,23 @@ namespace Player
 			c._emptySkin = Resources.Load<Texture2D>("emptySkin");
 			c._matailmuiltAlpha = Resources.Load<Material>("mutileAlpha");
 			c._matHairColor = Resources.Load<Material>("hairColor");
-			c._topsprite = Renderer("top", model);
-			c._changeBagSprite = Renderer("bag", model);
-			c._CeremenoyCrownSpr = Renderer("crown", model);
-			c._CeremenoyNecklaceSpr = Renderer("necklace", model);
-			c._CeremenoyBraceletSpr = Renderer("bracelet", model);
-			c._CeremenoyStaffSpr = Renderer("staff", model);
-			c._makeBlush = Renderer("blush", model);
-			c._makeEyeshadow = Renderers("eyeshadow", model, 2);
-			c._makeEyeliner = Renderers("eyeliner", model, 2);
-			c._makeEyelash = Renderers("eyelash", model, 2);
-			c._makeLipstick = Renderers("lipstick", model, 6);
+			c._topsprite = Build.Renderer("top", model.transform);
+			c._changeBagSprite = Build.Renderer("bag", model.transform);
+			c._CeremenoyCrownSpr = Build.Renderer("crown", model.transform);
+			c._CeremenoyNecklaceSpr = Build.Renderer("necklace", model.transform);
+			c._CeremenoyBraceletSpr = Build.Renderer("bracelet", model.transform);
+			c._CeremenoyStaffSpr = Build.Renderer("staff", model.transform);
+			c._makeBlush = Build.Renderer("blush", model.transform);
+			c._makeEyeshadow = Build.Renderers("eyeshadow", 2, model.transform);
+			c._makeEyeliner = Build.Renderers("eyeliner", 2, model.transform);
+			c._makeEyelash = Build.Renderers("eyelash", 2, model.transform);
+			c._makeLipstick = Build.Renderers("lipstick", 6, model.transform);
 			ToolsPlate plate = Level.Plate(canvas);
 			for (int i = 1; i <= 3; i++) Level.Tool<BaseTool>(plate, "tool" + i, 200 - i * 120);
 			L6DatingUI ui = canvas.Add<L6DatingUI>();
 			ui.toolsPlate = plate;
 			c._l6UI = ui;
 			Build.Go("L6DatingPage").Add<L6DatingPage>()._scene = c;
-		}
-
-		static SpriteRenderer Renderer(string name, GameObject parent) { return Build.Go(name, parent.transform).Add<SpriteRenderer>(); }
-		static SpriteRenderer[] Renderers(string name, GameObject parent, int n)
-		{
-			return Enumerable.Range(1, n).Select(i => Renderer(name + i, parent)).ToArray();
 		}
 
 		[Scene("LevelTemplate")]
