@@ -54,11 +54,6 @@ namespace Player
 		/// <summary>The active object named so (or found by a path with '/'), topmost first; null when none.</summary>
 		public static GameObject Find(string nameOrPath)
 		{
-			if (nameOrPath.Contains("/"))
-			{
-				GameObject g = GameObject.Find(nameOrPath);
-				if (g != null) return g;
-			}
 			foreach (Transform root in Engine.Roots().Reverse())
 			{
 				if (!root.gameObject.activeInHierarchy) continue;
@@ -68,11 +63,17 @@ namespace Player
 				{
 					Transform t = q.Dequeue();
 					if (!t.gameObject.activeSelf) continue;
-					if (t.gameObject.name == nameOrPath || (nameOrPath.Contains("/") && Path(t).EndsWith("/" + nameOrPath))) return t.gameObject;
+					if (Matches(t, nameOrPath)) return t.gameObject;
 					for (int i = 0; i < t.childCount; i++) q.Enqueue(t.GetChild(i));
 				}
 			}
 			return null;
+		}
+		// A plain name matches the object's name; "/a/b" its whole path; "a/b" the end of its path.
+		static bool Matches(Transform t, string nameOrPath)
+		{
+			if (!nameOrPath.Contains("/")) return t.name == nameOrPath;
+			return nameOrPath[0] == '/' ? Path(t) == nameOrPath : Path(t).EndsWith("/" + nameOrPath);
 		}
 		static string Path(Transform t) { return t.parent == null ? "/" + t.name : Path(t.parent) + "/" + t.name; }
 
