@@ -33,12 +33,13 @@ namespace Tests
 			typeof(GameData).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		}
 
-		/// <summary>A fresh start at a scene, as the player's command line does.</summary>
-		public static void Boot(string scene)
+		/// <summary>A fresh start at a scene, as the player's command line does: setUp (choices of earlier levels) first, then the scene runs until idle or for at most run seconds.</summary>
+		public static void Boot(string scene, float run = 20, Action setUp = null)
 		{
 			FreshStart();
+			if (setUp != null) setUp();
 			Runner.Echo = Environment.GetEnvironmentVariable("MERMAID_ECHO") != null;
-			Runner.Boot(scene);
+			Runner.Boot(scene, run);
 		}
 
 		/// <summary>The test's own purchase: the billing stand-in reports it paid, as the store would after a real payment.</summary>

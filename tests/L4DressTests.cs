@@ -12,11 +12,11 @@ namespace Tests
 		// Boots the level with make-up chosen in L3 and a purchase that removes the scene lock.
 		static void Play(string iapId)
 		{
-			Game.FreshStart();
-			DressData.Instance.setData("eyeshadow", 3);
-			DressData.Instance.setData("lipstick", 2);
-			Runner.Echo = false;
-			Runner.Boot("L4Dress");
+			Game.Boot("L4Dress", setUp: () =>
+			{
+				DressData.Instance.setData("eyeshadow", 3);
+				DressData.Instance.setData("lipstick", 2);
+			});
 			Game.Buy(iapId);
 		}
 

@@ -10,11 +10,11 @@ namespace Tests
 		// Boots the level with a dress and hair chosen earlier and a purchase that removes the scene lock; plays the dialog through.
 		static void Begin(string iapId)
 		{
-			Game.FreshStart();
-			DressData.Instance.setData("dress", 3);
-			DressData.Instance.setData("hairStyle", 2);
-			Runner.Echo = false;
-			Runner.Boot("L7Ceremony");
+			Game.Boot("L7Ceremony", setUp: () =>
+			{
+				DressData.Instance.setData("dress", 3);
+				DressData.Instance.setData("hairStyle", 2);
+			});
 			Game.Buy(iapId);
 			while (Runner.Find("DialogPop(Clone)") != null) Runner.Tap("next");
 		}
@@ -76,9 +76,7 @@ namespace Tests
 		[Fact]
 		public void EndingStoryTurnsAPageOnTapAndItsLastPageLeadsToMap()
 		{
-			Game.FreshStart();
-			Runner.Echo = false;
-			Runner.Boot("EndingStory", 1);
+			Game.Boot("EndingStory", 1);
 			Assert.True(Game.Logged("[audio] Story/1_1"));
 			Runner.Tap("nextStoryBtn");
 			Runner.Wait(1.5f);

@@ -9,11 +9,11 @@ namespace Tests
 		[Fact]
 		public void DatingPageShowsTheChoicesThenGoesToMap()
 		{
-			Game.FreshStart();
-			DressData.Instance.setData("coat", 2);
-			DressData.Instance.setData("crown", 3);
-			Runner.Echo = false;
-			Runner.Boot("L6Dating", 1);
+			Game.Boot("L6Dating", 1, () =>
+			{
+				DressData.Instance.setData("coat", 2);
+				DressData.Instance.setData("crown", 3);
+			});
 			Bones2D.Armature model = Runner.Find("model").GetComponent<Bones2D.Armature>();
 			Assert.Equal("L7Ceremony/Coat/2_1.png", model.GetTexture("ceremony_coat_1").name);
 			Assert.Equal("L7Ceremony/Crown/3.png", Runner.Find("crown").GetComponent<SpriteRenderer>().sprite.name);

@@ -12,9 +12,7 @@ namespace Tests
 		// Boots the story page and runs one second: dialog 1 is on its first page.
 		static void BootStory()
 		{
-			Game.FreshStart();
-			Runner.Echo = false;
-			Runner.Boot("StoryPage", 1);
+			Game.Boot("StoryPage", 1);
 		}
 
 		static int Line(string text) { return Runner.Log.FindIndex(l => l.Contains(text)); }
