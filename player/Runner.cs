@@ -82,6 +82,8 @@ namespace Player
 		{
 			Vector2 p = ScreenOf(go);
 			if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) return go.name + " is off the screen";
+			Vector3 size = go.transform.lossyScale;
+			if (Mathf.Abs(size.x) < 1e-6f || Mathf.Abs(size.y) < 1e-6f) return go.name + " has no size on the screen";
 			if (go.GetComponentInParent<Canvas>() == null) return null;
 			Vector3 world = Camera.main != null ? Camera.main.ScreenToWorldPoint(p) : (Vector3)p;
 			bool above = false;

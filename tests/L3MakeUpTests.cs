@@ -23,6 +23,8 @@ namespace Tests
 			Runner.Drag("tool1", "eyeshadowclose", scrub: true);
 			Assert.NotNull(Runner.Find("eyeshadow1"));
 			Assert.Equal("bi", model.currentState);
+			Assert.False(Runner.Tap("Count10(Clone)/done"));
+			Assert.True(Runner.Find("eyeshadow1") && !Runner.Find("tool1").GetComponent<PaintOnceTool>().toolFinished);
 			Runner.Tap("eyeshadow1");
 			Assert.Equal(2, DressData.Instance.getdata("eyeshadow"));
 			Assert.Equal("L3Makeup/shadow/c/2.png", Face("eyeshadowclose").lastStampName);

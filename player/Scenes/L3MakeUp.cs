@@ -79,10 +79,12 @@ namespace Player
 			return p;
 		}
 
-		// A plate painter: paints its face painters with colour 0, its checker sits on the first of them.
+		// A plate painter: paints its face painters with colour 0, its checker sits on the first of them;
+		// the strip's done finishes it (OnEyeShadowSelectPaster), not the painting.
 		static PaintOnceTool Tool(ToolsPlate plate, L6MakeDressScene scene, string name, float y, string second, string texPath, params RenderTexturePainter[] painters)
 		{
 			PaintOnceTool t = Level.Tool<PaintOnceTool>(plate, name, y);
+			t._isShouldFinish = false;
 			t._2ndtoolname = second;
 			t.painterCanvas = new List<RenderTexturePainter>(painters);
 			t.sourceTexPath = new string[painters.Length];
