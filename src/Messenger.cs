@@ -7,8 +7,6 @@ public static class Messenger
 {
 	private static Dictionary<string, List<Delegate>> m_listeners = new Dictionary<string, List<Delegate>>();
 
-	static Messenger() { UnityEngine.Engine.ResetHandlers += () => m_listeners.Clear(); }
-
 	public static void AddListener(string eventType, Action listener)
 	{
 		Add(eventType, listener);

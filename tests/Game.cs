@@ -23,7 +23,7 @@ namespace Tests
 			DressData.Instance.initData(true);
 		}
 
-		/// <summary>A new start of the game on the same save: new engine, prefs read again, a new GameData (its MayNext and rate-us count live in memory).</summary>
+		/// <summary>A new start of the game on the same save: new engine, prefs read again, no event listeners, a new GameData (its MayNext and rate-us count live in memory).</summary>
 		public static void Restart()
 		{
 			Engine.Reset();
@@ -31,6 +31,7 @@ namespace Tests
 			AudioListener.volume = 1;
 			PlayerPrefs.Reload();
 			typeof(GameData).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			((System.Collections.IDictionary)typeof(Messenger).GetField("m_listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		/// <summary>A fresh start at a scene, as the player's command line does: setUp (choices of earlier levels) first, then the scene runs until idle or for at most run seconds.</summary>

@@ -28,11 +28,11 @@ namespace Tests
 			Game.Boot("LevelTemplate");
 			Assert.Equal(0, Runner.Find("ToolsPlate").transform.localPosition.x, 1);
 			UIController ui = Object.FindObjectOfType<UIController>();
-			foreach (BaseTool t in Runner.Find("ToolsPlate").GetComponentsInChildren<BaseTool>())
-			{
-				Assert.False(ui.isLevelDone);
-				t.finishTool();
-			}
+			Runner.Drag("tool1", "DropZone_col");
+			Runner.Drag("tool2", "PlaceZone_col");
+			Runner.Drag("tool3", "rubbish1", scrub: true);
+			Assert.False(ui.isLevelDone);
+			Runner.Drag("tool3", "rubbish2", scrub: true);
 			Runner.Wait(4);
 			Assert.True(ui.isLevelDone);
 			Assert.NotNull(Runner.Find("particles_finishlevel"));

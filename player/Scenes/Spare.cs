@@ -43,10 +43,17 @@ namespace Player
 		{
 			Canvas canvas = Level.Base();
 			ToolsPlate plate = Level.Plate(canvas);
-			for (int i = 1; i <= 3; i++) Level.Tool<BaseTool>(plate, "tool" + i, 200 - i * 120);
+			Transform layer = Build.Go("GameLayer").transform;
+			// plate tools of the first commit that no level holds, each finished by play on its own targets
+			Level.Tool<T2DragCheck>(plate, "tool1", 80).collidersContainer = Level.Zone("DropZone", layer, -1, 2, 2, 2);
+			Level.Tool<T32ndDragTool>(plate, "tool2", -40).collidersContainer = Level.Zone("PlaceZone", layer, -1, -2, 2, 2);
+			RubishCleanTool rub = Level.Tool<RubishCleanTool>(plate, "tool3", -160);
+			rub.collidersContainer = Build.Go("RubbishZone", layer, 3, 0).transform;
+			Build.Sprite("rubbish1", rub.collidersContainer, 0, 1, 1.5f, 1.5f);
+			Build.Sprite("rubbish2", rub.collidersContainer, 0, -1, 1.5f, 1.5f);
+			rub._uSpr = new Sprite[3];
 			UIController ui = canvas.Add<UIController>();
 			ui.toolsPlate = plate;
-			Build.Go("GameLayer");
 			Build.Go("LevelManager").Add<LevelManager>().uiController = ui;
 		}
 	}
