@@ -82,8 +82,7 @@ namespace Player
 		{
 			Vector2 p = ScreenOf(go);
 			if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) return go.name + " is off the screen";
-			Vector3 size = go.transform.lossyScale;
-			if (Mathf.Abs(size.x) < 1e-6f || Mathf.Abs(size.y) < 1e-6f) return go.name + " has no size on the screen";
+			if (Flat(go.transform)) return go.name + " has no size on the screen";
 			if (go.GetComponentInParent<Canvas>() == null) return null;
 			Vector3 world = Camera.main != null ? Camera.main.ScreenToWorldPoint(p) : (Vector3)p;
 			bool above = false;
@@ -95,13 +94,18 @@ namespace Player
 				if (g == null || !g.enabled || !g.raycastTarget || g.rectTransform == null || !Blocks(t)) continue;
 				ICanvasRaycastFilter f = t.GetComponent<ICanvasRaycastFilter>();
 				if (f != null && !f.IsRaycastLocationValid(p, Camera.main)) continue;
-				Vector3 scale = t.lossyScale;
-				if (Mathf.Abs(scale.x) < 1e-6f || Mathf.Abs(scale.y) < 1e-6f) continue;
+				if (Flat(t)) continue;
 				Rect r = g.rectTransform.rect;
 				Vector3 local = t.InverseTransformPoint(world);
 				if (r.Contains(new Vector2(local.x, local.y))) return go.name + " is covered by " + t.name;
 			}
 			return null;
+		}
+		// Shrunk to nothing (scale about 0 in x or y): it takes no room on the screen.
+		static bool Flat(Transform t)
+		{
+			Vector3 scale = t.lossyScale;
+			return Mathf.Abs(scale.x) < 1e-6f || Mathf.Abs(scale.y) < 1e-6f;
 		}
 		static bool Blocks(Transform t)
 		{
