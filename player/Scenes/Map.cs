@@ -11,24 +11,19 @@ namespace Player
 		static void Map()
 		{
 			Canvas canvas = Common.Base();
-			// The levels are made before the Map: their Start (which finds "mask") runs before Map.Start locks them.
-			MapLevel[] levels = new MapLevel[7];
-			for (int i = 0; i < 7; i++)
-			{
-				Image img = Build.Image("level" + (i + 1), null, -360 + 120 * i, i % 2 == 0 ? -80 : 80, 110, 110);
-				img.Add<UIButtonDown>();
-				levels[i] = img.Add<MapLevel>();
-				levels[i].levelId = i + 1;
-				Build.Image("mask", img.transform, 0, 0, 110, 110);
-			}
 			GameObject root = Build.Ui("Map", canvas.transform, 0, 0, Screen.width, Screen.height);
 			Map map = root.Add<Map>();
 			map.BGMusic = Resources.Load<AudioClip>("BGM/home_map");
 			Build.Image("mapTouchMask", root.transform, 0, 0, Screen.width, Screen.height);
-			foreach (MapLevel l in levels)
+			// The levels are made after the Map, as its children: Map.Start locks them before their own Start runs.
+			for (int i = 0; i < 7; i++)
 			{
-				l.transform.SetParent(root.transform, false);
-				l._map = map;
+				Image img = Build.Image("level" + (i + 1), root.transform, -360 + 120 * i, i % 2 == 0 ? -80 : 80, 110, 110);
+				img.Add<UIButtonDown>();
+				MapLevel level = img.Add<MapLevel>();
+				level.levelId = i + 1;
+				level._map = map;
+				Build.Image("mask", img.transform, 0, 0, 110, 110);
 			}
 
 			PublicUIButtonManager p = Build.Go("PublicButtons", canvas.transform).Add<PublicUIButtonManager>();

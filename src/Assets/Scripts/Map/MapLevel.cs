@@ -27,6 +27,10 @@ public class MapLevel : MonoBehaviour
     public void showLocked(bool islock)
     {
         m_locked = islock;
+        if (_gameObj == null)
+        {
+            _gameObj = transform.Find("mask").gameObject;
+        }
         if (m_locked) {
     		
     	}
@@ -62,10 +66,10 @@ public class MapLevel : MonoBehaviour
             });
 
             Sequence mySequence2 = DOTween.Sequence();
-            mySequence2.Append(transform.DOScaleY(transform.localScale.x * 1.25f, 0.1f));
-            mySequence2.Append(transform.DOScaleY(transform.localScale.x * 0.7f, 0.1f));
-            mySequence2.Append(transform.DOScaleY(transform.localScale.x * 1.1f, 0.1f));
-            mySequence2.Append(transform.DOScaleY(transform.localScale.x * 1f, 0.05f));
+            mySequence2.Append(transform.DOScaleY(transform.localScale.y * 1.25f, 0.1f));
+            mySequence2.Append(transform.DOScaleY(transform.localScale.y * 0.7f, 0.1f));
+            mySequence2.Append(transform.DOScaleY(transform.localScale.y * 1.1f, 0.1f));
+            mySequence2.Append(transform.DOScaleY(transform.localScale.y * 1f, 0.05f));
             mySequence2.Play();
         }
     }
