@@ -80,6 +80,12 @@ public class StoryAnimation : MonoBehaviour
             m_storySoundId = string.Empty;
         }
 
+        if (m_storyCoroutine != null)
+        {
+            StopCoroutine(m_storyCoroutine);
+            m_storyCoroutine = null;
+        }
+
         if (m_storyIndex == storyCount)
         {
             if (OnPlayEnd != null)
@@ -87,12 +93,6 @@ public class StoryAnimation : MonoBehaviour
                 OnPlayEnd();
             }
             return;
-        }
-
-        if (m_storyCoroutine != null)
-        {
-            StopCoroutine(m_storyCoroutine);
-            m_storyCoroutine = null;
         }
 
         playStroy();
@@ -177,6 +177,10 @@ public class StoryAnimation : MonoBehaviour
 
     private void setLastAnimation()
     {
+        if (story1AtlasAsset.materials[0].mainTexture!=null)
+        {
+            DestroyImmediate(story1AtlasAsset.materials[0].mainTexture, false);
+        }
 
         Texture nextStory = story2AtlasAsset.materials[0].mainTexture;
         nextStory.name = "story_1";
