@@ -137,7 +137,7 @@ public abstract class GamePageManager : BasePageManager
 		}
 		while(true){
 			int rand = UnityEngine.Random.Range(0, sounds.Length);
-			if(m_soundIndex != rand){
+			if(m_soundIndex != rand || sounds.Length == 1){
 				m_soundIndex = rand;
 				break;
 			}
@@ -150,7 +150,7 @@ public abstract class GamePageManager : BasePageManager
 		m_randCount ++;
 		while(true){
 			int rand = UnityEngine.Random.Range(0, sounds.Length);
-			if(m_soundIndex != rand){
+			if(m_soundIndex != rand || sounds.Length == 1){
 				m_soundIndex = rand;
 				break;
 			}

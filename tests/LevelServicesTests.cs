@@ -31,6 +31,16 @@ namespace Tests
 		}
 
 		[Fact]
+		public void RandomSoundsFromAOneSoundListPlayItAgainWithoutHanging()
+		{
+			Game.Boot("L1Clean");
+			GamePageManager page = GamePageManager.gamePageInstance;
+			page.SetSounds(new[] { "common 1" });
+			var play = System.Threading.Tasks.Task.Run(() => { page.PlayRandomSoundImmediately(); page.PlayRandomSoundImmediately(); page.PlayRandomSound(); });
+			Assert.True(play.Wait(3000));
+		}
+
+		[Fact]
 		public void PhotoOfTheSceneIsShownAndDownloadWritesAnImageFile()
 		{
 			Game.Boot("L1Clean");
