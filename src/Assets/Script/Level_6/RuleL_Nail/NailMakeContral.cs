@@ -408,6 +408,7 @@ public class NailMakeContral : MonoBehaviour
         tex.ReadPixels (_rect, 0, 0, false);
         tex.Apply ();
         RenderTexture.active = null;
+        RenderTexture.ReleaseTemporary (_rt);
         _photoBytes = tex.EncodeToPNG ();
         SaveToLocal ();
         _paintNail.transform.localScale = new Vector3 (100f, 100f, 1f);
