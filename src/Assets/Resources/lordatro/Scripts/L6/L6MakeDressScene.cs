@@ -412,6 +412,7 @@ public class L6MakeDressScene : MonoBehaviour {
     public RenderTexturePainter[] _lipstickPainterT;
 
     private int _lipsIndex = 0;
+    private int _lipsToLoad = 0;
     void updateLipstickTex(int indext) {
         if (_lipsIndex != indext) {
 
@@ -434,15 +435,18 @@ public class L6MakeDressScene : MonoBehaviour {
     }
     ///唇膏 
     void loadlipstickdata(int indextt, string scdnpath) {
+        _lipsToLoad++;
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L3Makeup/lipstick/" + indextt + scdnpath, (obj) => {
             if (obj != null) {
                 _lipstickPainterT[indextt - 1].sourceTexture = obj as Texture2D;
             }
+            _lipsToLoad--;
         });
     }
 
     IEnumerator clickdrawlipstick() {
         yield return new WaitForSeconds(0.15f);
+        while (_lipsToLoad > 0) yield return null;
         for (int i = 0; i < _lipstickPainterT.Length; i++) {
             _lipstickPainter[i].ClickDraw(Camera.main.WorldToScreenPoint(_lipstickPainterT[i].transform.position), Camera.main, _lipstickPainterT[i].renderTexture, 1f,
                                                     _lipstickPainterT[i].canvasMat);
