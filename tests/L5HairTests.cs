@@ -54,6 +54,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BackViewWearsTheDressChosenEarlier()
+		{
+			Game.Boot("L5Hair", setUp: () => DressData.Instance.setData("dress", 3));
+			Material dress = Runner.Find("modelBack").GetComponent<DressChangeSlotTexContral>().getMaterial("dress/dress_1");
+			Assert.Equal("L4Dress/dress/3_1.png", dress.mainTexture.name);
+		}
+
+		[Fact]
 		public void StylingOpensOnlyWhenFoamIsFullAndEveryBubbleIsGone()
 		{
 			Begin(AppConfigs.Iapid_Full);

@@ -446,7 +446,7 @@ public class HairContent : MonoBehaviour
         changeBackSlotTex("hair/hair_3", "L3Makeup/emptyskin.png");
         if (DressData.Instance.getdata("dress") != 255)
         {
-            changeBackSlotTex("dress/dress_1", "L4Dress/fin/" + DressData.Instance.getdata("dress") + ".png");
+            changeBackSlotTex("dress/dress_1", "L4Dress/dress/" + DressData.Instance.getdata("dress") + "_1.png");
         }
 
         _hairBackSpr.sharedMaterial.SetInt("_Hue", 0);
@@ -662,8 +662,6 @@ public class HairContent : MonoBehaviour
         {
             if (obj != (Object)null)
             {
-                _modelArmature.ChangeSpriteMesh("dress_fish_2", (obj as Texture2D), _matailmuiltAlpha);
-
                 if (!_isHideBackSpr)
                     _hairBackSpr.sprite = obj as Sprite;
                 else
