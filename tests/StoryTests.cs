@@ -56,16 +56,16 @@ namespace Tests
 		}
 
 		[Fact]
-		public void DecodeSplitsRowsAtCrOrCrlfAndKeepsQuotedFields()
+		public void DecodeSplitsRowsAtCrLfOrCrlfAndKeepsQuotedFields()
 		{
 			Game.FreshStart();
 			Registry.Install();
 			DialogPopManager pop = Resources.Load<DialogPopManager>("DialogPop");
-			List<List<string>> rows = pop.MyDecode("page@words\r\n1@\"Hi@there, \"\"Gigi\"\"\"\r2@plain\"quote\r\n3@a\nb\r\n4@");
+			List<List<string>> rows = pop.MyDecode("page@words\r\n1@\"Hi@there,\n\"\"Gigi\"\"\"\r2@plain\"quote\r\n3@a\n4@");
 			Assert.Equal(new[] { "page", "words" }, rows[0]);
-			Assert.Equal(new[] { "1", "Hi@there, \"Gigi\"" }, rows[1]);
+			Assert.Equal(new[] { "1", "Hi@there,\n\"Gigi\"" }, rows[1]);
 			Assert.Equal(new[] { "2", "plain\"quote" }, rows[2]);
-			Assert.Equal(new[] { "3", "a\nb" }, rows[3]);
+			Assert.Equal(new[] { "3", "a" }, rows[3]);
 			Assert.Equal(new[] { "4", "" }, rows[4]);
 			Assert.Equal(5, rows.Count);
 		}

@@ -318,7 +318,7 @@ public class DialogPopManager : UIManager {
                     creator += chr;
                 }
             }
-            else if (chr == '\r')
+            else if (chr == '\r' || chr == '\n')
             {
                 if (creator.Length > 0 || fieldStart)
                 {
