@@ -101,6 +101,11 @@ namespace Tests
 			}
 			Assert.Equal(1, yes);
 			Assert.Equal(2, no);
+			// a question asked without callbacks calls none of the earlier ones
+			PopCommManager_C.Show(4);
+			Runner.RunUntilIdle();
+			Runner.Tap("Confirm");
+			Assert.Equal(1, yes);
 		}
 	}
 }

@@ -17,6 +17,7 @@ public class PopCommManager_C : PopUpUIManager {
         if (!_isShowing) {
             _isShowing = true;
             s_showType = type;
+            _callBack = _callBackClose = null;
             PopCommManager_C.Show("PopupComm_C",null);
         }
     }
