@@ -148,6 +148,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void APurchaseAskedWhileTheLastOnesMaskLingersLeavesNoMaskBehind()
+		{
+			Game.Boot("Home");
+			Runner.Tap("btn_store");
+			for (int i = 0; i < 2; i++)
+			{
+				PluginManager.Instance.PurchaseById(AppConfigs.Iapid_Full, Qarth.SkuType.INAPP);
+				Runner.Wait(1);
+			}
+			Assert.NotNull(Runner.Find("LoadingMask(Clone)"));
+			Runner.Wait(3);
+			Assert.Null(Runner.Find("LoadingMask(Clone)"));
+		}
+
+		[Fact]
 		public void NoAdsPackRemovesTheInterstitialOnlyNotTheLocks()
 		{
 			Game.Boot("Home");

@@ -22,7 +22,7 @@ public class LoadingMask : MonoBehaviour
 	private IEnumerator Dispose(float delay)
 	{
 		yield return new WaitForSeconds(delay);
-		Destroy(_instance.gameObject);
-		_instance = null;
+		Destroy(gameObject);
+		if (_instance == this) _instance = null;
 	}
 }
