@@ -37,7 +37,7 @@ public class LevelPopManager  : PopUpUIManager
 			audioGuid = AudioManager.Instance.PlayMusic(mClip, 1);
 		}
 
-		StartCoroutine(delayClose(mClip.length));
+		StartCoroutine(delayClose(mClip ? mClip.length : 0f));
 	}
 
 	private IEnumerator delayClose(float lengthd)
