@@ -415,6 +415,10 @@ public class L6DatingContent : MonoBehaviour
         {
             updataBracelet(DressData.Instance.getdata("bracelet"));
         }
+        if (DressData.Instance.getdata("staff") != 255)
+        {
+            updataStaff(DressData.Instance.getdata("staff"));
+        }
         if (DressData.Instance.getdata("coat") != 255)
         {
             updateCoat(DressData.Instance.getdata("coat"));
