@@ -20,6 +20,7 @@ public class UIController : ScreenShotUI
 	private string[] m_startVoices;
 	private float[] m_voicesTime = new float[1];
 	private Coroutine m_levelVoiceCoroutine;
+	private Coroutine m_levelDoneCoroutine;
 
 
 	private const string EVENT_LEVEL_DONE = "event_level_done";
@@ -193,6 +194,8 @@ public class UIController : ScreenShotUI
 	{
 		m_isLevelFailed = false;
 		m_isLevelDone = false;
+		if (null != m_levelDoneCoroutine)
+			StopCoroutine(m_levelDoneCoroutine);
 		m_toolsFinishedDic.Clear();
 		m_toolsFinishedCount = 0;
 		foreach (var toolsArray in m_toolsList)
@@ -272,7 +275,7 @@ public class UIController : ScreenShotUI
 
 	public void delayLevelDone(float delay)
 	{
-		StartCoroutine(doDelayLevelDone(delay));
+		m_levelDoneCoroutine = StartCoroutine(doDelayLevelDone(delay));
 	}
 
 	IEnumerator doDelayLevelDone(float delay)
