@@ -75,6 +75,11 @@ public class PhotoBoxManager : PopUpUIManager
         Save();
     }
 
+    void OnDestroy()
+    {
+        Destroy(_photo.texture);
+    }
+
     protected override void Start()
     {
         StartCoroutine(TakingPhoto());
