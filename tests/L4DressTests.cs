@@ -27,7 +27,7 @@ namespace Tests
 			Assert.Equal("L3Makeup/shadow/o/3.png", Runner.Find("eyeshadow1").GetComponent<SpriteRenderer>().sprite.name);
 			Assert.Equal("L3Makeup/lipstick/6/2.png", Runner.Find("lipstick6").GetComponent<SpriteRenderer>().sprite.name);
 			Assert.Null(Runner.Find("eyeliner1").GetComponent<SpriteRenderer>().sprite);
-			Assert.Equal("emptySkin", Model().GetTexture("dress_dress_1").name);
+			Assert.Equal("emptyskin", Model().GetTexture("dress_dress_1").name);
 
 			Runner.Drag("tool2", "dressZone_col");
 			Assert.Equal(1, DressData.Instance.getdata("dress"));

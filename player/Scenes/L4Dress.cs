@@ -22,8 +22,8 @@ namespace Player
 			content._model = model.Add<Animator>();
 			model.Add<Armature>();
 			model.Add<DontDestroyMark>();
-			content._emptySkin = new Texture2D(4, 4) { name = "emptySkin" };
-			content._matailmuiltAlpha = new Material(Shader.Find("Sprites/Default"));
+			content._emptySkin = Resources.Load<Texture2D>("L3Makeup/emptyskin");
+			content._matailmuiltAlpha = new Material(Shader.Find("Custom/MultiAlpha"));
 			content._hidemouth = Build.Go("hidemouth", model.transform, 0, 2.2f);
 			content.lipstick_2 = Build.Go("lipstick_2", model.transform, 0, 2.2f);
 			content._makeEyeshadow = Build.Renderers("eyeshadow", 2, model.transform, 0, 2.2f);
