@@ -50,6 +50,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TwoSpritesPlacedTogetherBothLandLevelAndCallBack()
+		{
+			Game.Boot("L2Spa");
+			Plate dish = Runner.Find("Plate").GetComponent<Plate>();
+			dish.showSetSpriteEffect = true;
+			dish.capacy = 2;
+			int ends = 0;
+			dish.setSpriteInPlate(null, () => ends++);
+			dish.setSpriteInPlate(null, () => ends += 10);
+			Runner.Wait(1);
+			Assert.Equal(11, ends);
+			foreach (Transform placed in dish.spritesLayer) Assert.Equal(0, placed.localEulerAngles.z);
+			Game.NoErrors();
+		}
+
+		[Fact]
 		public void WithoutPurchaseTheSceneLockStays()
 		{
 			Game.Boot("L2Spa");

@@ -167,10 +167,10 @@ public class Plate : MonoBehaviour
                 {
                     m_startRotate = false;
 
-                    m_currentSprite.localEulerAngles = Vector3.zero;
+                    spObj.transform.localEulerAngles = Vector3.zero;
                     m_currentSprite = null;
 
-                    if (OnSetSpriteEnd != null) OnSetSpriteEnd();
+                    if (setEnd != null) setEnd();
 
                 });
             
