@@ -23,14 +23,14 @@ public class ChangeSlotTexContral : MonoBehaviour
     {
         Slot slot = _SkeAniamtion.skeleton.FindSlot(slotName);
 
-        if (_slotDictionary.ContainsKey(slotName))
+        if (_slotDictionary.ContainsKey(slotName) && _slotDictionary[slotName] != null)
         {
             GameObject.DestroyImmediate(_slotDictionary[slotName].mainTexture);
             _slotDictionary[slotName].mainTexture = texture;
         }
         else
         {
-            _slotDictionary.Add(slotName, CreateRegionAttachmentByTexture(slot, texture));
+            _slotDictionary[slotName] = CreateRegionAttachmentByTexture(slot, texture);
         }
     }
 

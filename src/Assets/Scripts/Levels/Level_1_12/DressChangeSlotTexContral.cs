@@ -23,14 +23,14 @@ public class DressChangeSlotTexContral : MonoBehaviour {
 			return;
 		}
 			
-		if(_slotDictionary.ContainsKey(slotName))
+		if(_slotDictionary.ContainsKey(slotName) && _slotDictionary[slotName] != null)
 		{
 			DestroyImmediate(_slotDictionary[slotName].mainTexture);
 			_slotDictionary[slotName].mainTexture = texture;
 		}
 		else
 		{
-			_slotDictionary.Add(slotName,CreateRegionAttachmentByTexture(slot,texture));
+			_slotDictionary[slotName] = CreateRegionAttachmentByTexture(slot,texture);
 		}
 		
 	}
