@@ -43,9 +43,11 @@ namespace Tests
 			Assert.Equal(272f, Runner.Find("hairBack").GetComponent<SpriteRenderer>().sharedMaterial.GetFloat("_Hue"));
 			Bones2D.Armature front = Runner.Find("model").GetComponent<Bones2D.Armature>();
 			SpriteRenderer shadow = Runner.Find("eyeshadow1").GetComponent<SpriteRenderer>();
+			Texture backSkin = Runner.Find("modelBack").GetComponent<DressChangeSlotTexContral>().getMaterial("hair/hair_3").mainTexture;
 			Runner.Tap("btn_next");
 			Runner.Wait(12);
 			Assert.Equal("Map", Runner.Scene);
+			Assert.True(backSkin == null);
 			Assert.EndsWith("Hair_1/2_0.png", front.GetTexture("hair_hair_1").name);
 			Assert.EndsWith("dress/3_1.png", front.GetTexture("dress_dress_1").name);
 			Assert.EndsWith("shadow/o/2.png", shadow.sprite.name);

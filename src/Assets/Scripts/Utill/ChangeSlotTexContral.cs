@@ -134,6 +134,7 @@ public class ChangeSlotTexContral : MonoBehaviour
             if (mat != null)
             {
                 Destroy(mat.mainTexture);
+                Destroy(mat);
             }
         }
         _slotDictionary.Clear();

@@ -138,13 +138,14 @@ public class DressChangeSlotTexContral : MonoBehaviour {
 		return region;
 	}
 	
-	private void OnDestory()
+	private void OnDestroy()
 	{
 		foreach(Material material in _slotDictionary.Values)
 		{
 			if(material != null)
 			{
 				Destroy(material.mainTexture);
+				Destroy(material);
 			}
 		}
 		_slotDictionary.Clear();
