@@ -50,6 +50,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void StripItemHoverFiresOverItsOwnZoneOnly()
+		{
+			Play(AppConfigs.Iapid_Full);
+			Runner.Drag("tool2", "dressZone_col");
+			int hovers = 0;
+			Runner.Find("item1").GetComponent<CollisionClickTool>().onHoverCollisionsEvt.AddListener(() => hovers++);
+			Runner.Drag("item1", "topZone_col");
+			Assert.Equal(0, hovers);
+			Runner.Drag("item1", "dressZone_col");
+			Assert.NotEqual(0, hovers);
+			Game.NoErrors();
+		}
+
+		[Fact]
 		public void LockedItemAsksForTheAdAndIsPickedOnceWatched()
 		{
 			Play(AppConfigs.Iapid_Levels);

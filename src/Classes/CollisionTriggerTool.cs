@@ -68,7 +68,7 @@ public class CollisionTriggerTool : BaseTool {
 
     protected virtual void OnToolHover(Collider2D[] hoverObjs)
     {
-        if (colliders != null && colliders.Length > 0) {
+        if (hoverObjs != null && hoverObjs.Length > 0) {
             onHoverCollisionsEvt.Invoke();
         }
         

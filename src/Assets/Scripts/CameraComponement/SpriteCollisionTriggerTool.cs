@@ -78,7 +78,7 @@ public class SpriteCollisionTriggerTool : SpriteBaseTool
     //碰撞事件
     protected virtual void OnToolHover(Collider2D[] hoverObjs)
     {
-        if (colliders != null && colliders.Length > 0)
+        if (hoverObjs != null && hoverObjs.Length > 0)
         {
             m_onHoverCollisions.Invoke();
         }
