@@ -130,8 +130,8 @@ public class BubbleTool : CollisionTriggerTool
         Vector3 pos = newBubble.localPosition;
         pos.z = 0;
 
-        float xSign = Random.value > 0 ? 1 : -1;
-        float ySign = Random.value > 0 ? 1 : -1;
+        float xSign = Random.value > 0.5f ? 1 : -1;
+        float ySign = Random.value > 0.5f ? 1 : -1;
 
         pos += new Vector3(
             Random.Range(minDistance, maxDistance) * xSign,
