@@ -38,9 +38,8 @@ public class AcneTool : CollisionTriggerTool
                 changeSprite(col);
                 removeIndicator(col.gameObject.name);
                 finishAllCheck();
+                break;
             }
-
-            break;
         }
     }
     void changeSprite(Collider2D col)

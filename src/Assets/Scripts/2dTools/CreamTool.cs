@@ -37,9 +37,8 @@ public class CreamTool : CollisionTriggerTool
                 changeSprite(col);
                 removeIndicator(col.gameObject.name);
                 finishAllCheck();
+                break;
             }
-
-            break;
         }
     }
     void changeSprite(Collider2D col)

@@ -14,9 +14,8 @@ using UnityEngine;
                     m_drag.BackPosition();
 
                     onHoverCollisionsEvt.Invoke();             
+                    break;
                 }
-
-                break;
             }
 
         }
