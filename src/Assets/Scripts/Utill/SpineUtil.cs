@@ -21,7 +21,7 @@ public class SpineUtil
             Debug.Log("slot or attachment not found------------->");
             return false;
         }
-        AttachmentType type = AttachmentType.Region;
+        AttachmentType type = slot.attachment is MeshAttachment ? AttachmentType.Mesh : slot.attachment is BoundingBoxAttachment ? AttachmentType.Boundingbox : AttachmentType.Region;
         Atlas atlas = new Atlas(new StringReader(atlasAssetFile.atlasFile.text), string.Empty, new MaterialsTextureLoader(atlasAssetFile));
         AtlasAttachmentLoader aal = new AtlasAttachmentLoader(new Atlas[] { atlas });
         switch (type)
