@@ -388,13 +388,13 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler, IDragHandler, IEndD
         enabled = false;
         Sequence sequence = DOTween.Sequence();
         float pos_y = m_cacheDefaultPos.y;
-        sequence.Append(tool_default_Image.rectTransform.DOLocalMoveY(pos_y + jumpHeight, 0.1f));
-        sequence.Append(tool_default_Image.rectTransform.DOLocalMoveY(pos_y, 0.1f));
-        sequence.Append(tool_default_Image.rectTransform.DOLocalMoveY(pos_y + jumpHeight / 2, 0.1f));
-        sequence.Append(tool_default_Image.rectTransform.DOLocalMoveY(pos_y, 0.1f));
+        sequence.Append(tool_default_Image.rectTransform.DOAnchorPosY(pos_y + jumpHeight, 0.1f));
+        sequence.Append(tool_default_Image.rectTransform.DOAnchorPosY(pos_y, 0.1f));
+        sequence.Append(tool_default_Image.rectTransform.DOAnchorPosY(pos_y + jumpHeight / 2, 0.1f));
+        sequence.Append(tool_default_Image.rectTransform.DOAnchorPosY(pos_y, 0.1f));
         sequence.OnComplete(() =>
         {
-            m_drag.enabled = true;
+            m_drag.enabled = !m_isToolLocked;
             enabled = true;
         });
         sequence.Play();
@@ -403,10 +403,10 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler, IDragHandler, IEndD
         {
             Sequence seq = DOTween.Sequence();
             float pos_y2 = tool_bottom_img.rectTransform.anchoredPosition.y;
-            seq.Append(tool_bottom_img.rectTransform.DOLocalMoveY(pos_y2 - jumpHeight, 0.1f));
-            seq.Append(tool_bottom_img.rectTransform.DOLocalMoveY(pos_y2, 0.1f));
-            seq.Append(tool_bottom_img.rectTransform.DOLocalMoveY(pos_y2 - jumpHeight / 2, 0.1f));
-            seq.Append(tool_bottom_img.rectTransform.DOLocalMoveY(pos_y2, 0.1f));
+            seq.Append(tool_bottom_img.rectTransform.DOAnchorPosY(pos_y2 - jumpHeight, 0.1f));
+            seq.Append(tool_bottom_img.rectTransform.DOAnchorPosY(pos_y2, 0.1f));
+            seq.Append(tool_bottom_img.rectTransform.DOAnchorPosY(pos_y2 - jumpHeight / 2, 0.1f));
+            seq.Append(tool_bottom_img.rectTransform.DOAnchorPosY(pos_y2, 0.1f));
             seq.Play();
         }
     }
