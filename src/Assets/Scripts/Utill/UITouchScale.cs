@@ -25,7 +25,6 @@ public class UITouchScale : MonoBehaviour, IPointerDownHandler,IPointerUpHandler
     
     void OnDisable()
     {
-        if (this.enabled)
-            transform.DOScale(baseScale, during);
+        transform.DOScale(baseScale, during);
     }
 }
