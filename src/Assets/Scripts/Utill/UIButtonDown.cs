@@ -67,7 +67,10 @@ using UnityEngine.EventSystems;
             {
                 if (_callBack2 != null)
                 {
-                    AudioManager.Instance.PlaySoundEffect(_sound,1,0);
+                    if (_sound.CompareTo("none")!=0)
+                    {
+                        AudioManager.Instance.PlaySoundEffect(_sound,1,0);
+                    }
 
                     if(eventData==null||eventData.selectedObject==null)
                         _callBack2(this.gameObject);
