@@ -112,7 +112,7 @@ public class BubbleRemoveTool : CollisionTriggerTool {
             if (_bubble[i] != null)
             {
                 Vector3 distance = _bubble[i].position - pos;
-                if (distance.sqrMagnitude < radius)
+                if (distance.sqrMagnitude < radius * radius)
                 {
                     Vector3 scale = _bubble[i].localScale;
                     scale.x -= 0.02f;
