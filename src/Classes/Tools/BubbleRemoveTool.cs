@@ -132,7 +132,7 @@ public class BubbleRemoveTool : CollisionTriggerTool {
             }
         }
 
-        for (int i = 0; i < removeList.Count; ++i)
+        for (int i = removeList.Count - 1; i >= 0; --i)
         {
             
             if (removeList[i] < _bubble.Count && _bubble[removeList[i]] == null)
