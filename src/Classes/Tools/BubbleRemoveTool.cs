@@ -112,7 +112,7 @@ public class BubbleRemoveTool : CollisionTriggerTool {
             if (_bubble[i] != null)
             {
                 Vector3 distance = _bubble[i].position - pos;
-                if (distance.sqrMagnitude < radius)
+                if (distance.sqrMagnitude < radius * radius)
                 {
                     Vector3 scale = _bubble[i].localScale;
                     scale.x -= 0.02f;
@@ -132,7 +132,7 @@ public class BubbleRemoveTool : CollisionTriggerTool {
             }
         }
 
-        for (int i = 0; i < removeList.Count; ++i)
+        for (int i = removeList.Count - 1; i >= 0; --i)
         {
             
             if (removeList[i] < _bubble.Count && _bubble[removeList[i]] == null)
