@@ -22,6 +22,8 @@ namespace Tests
 			Game.Buy(AppConfigs.Iapid_Full);
 			BaseTool tool1 = Tool("tool1"), tool1_1 = Tool("tool1_1"), tool4 = Tool("tool4");
 			Repeat(() => tool1.toolFinished, () => Runner.Drag("tool1", "Foam", true));
+			// each bubble is scattered from where it was made, the later ones in front
+			Assert.True(((BubbleTool)tool1).bubbles[1].localPosition.z < ((BubbleTool)tool1).bubbles[0].localPosition.z);
 			Repeat(() => tool1_1.toolFinished, () => Runner.Drag("tool1_1", "Rinse", true));
 			Assert.Equal(0, Runner.Find("Foam").transform.childCount);
 			GameObject acneMark = Runner.Find("Acne4/Acne_d");

@@ -13,6 +13,9 @@ namespace Player
 		static void Scene()
 		{
 			Canvas canvas = Level.Base();
+			// The canvas lies on the content's plane (z 50, where SpaContent brings it back after each zoom), so the rinse
+			// tool's trigger and the bubbles it reaches for are measured in one plane.
+			canvas.transform.position = new Vector3(0, 0, 50);
 			GameObject root = Build.Go("Content");
 			root.transform.localPosition = new Vector3(0, 0, 50);
 			SpaContent spa = root.Add<SpaContent>();
@@ -33,7 +36,7 @@ namespace Player
 			GameObject foam = Build.Go("Foam", face, 0, 0.3f);
 			foam.Box(3, 3);
 			GameObject rinse = Build.Go("Rinse", face, 0, 0.3f);
-			rinse.Box(3, 3);
+			rinse.Box(5, 5); // wider than the foam: bubbles scatter up to 0.7 around where they were made
 			Transform acnes = Build.Go("Acnes", face).transform;
 			Transform weeds = Build.Go("Seaweeds", face).transform;
 			spa._poxsss = acnes;
@@ -101,6 +104,7 @@ namespace Player
 			tool1_1.transform.localScale = Vector3.zero;
 			tool1_1.collidersContainer = rinse.transform;
 			tool1_1.TriggerPos = new System.Collections.Generic.List<Transform> { tool1_1.transform };
+			tool1_1.triggerRadius = 1; // as wide as L5's dryer
 			Build.Wire(tool1_1.onComplete, spa, "OnBubbleRemoveComplete", tool1_1);
 
 			AcneTool tool2 = Level.Tool<AcneTool>(plate, "tool2", 120);

@@ -30,7 +30,7 @@ namespace Player
 			hair._hairBackSprVice.color = new Color(1, 1, 1, 0);
 			hair._hairwearSpr = Build.Go("hairwear", back.transform, 0, 1.5f).Add<SpriteRenderer>();
 			Transform wash = Level.Zone("washZone", back.transform, 0, 0.5f, 3, 3, "hairWash");
-			Transform dry = Level.Zone("dryZone", back.transform, 0, 0.5f, 3, 3, "hairDry");
+			Transform dry = Level.Zone("dryZone", back.transform, 0, 0.5f, 5, 5, "hairDry"); // wider than the wash: the bubbles scatter
 			hair._StyleZone = Level.Zone("StyleZone", back.transform, 0, 0.5f, 3, 3);
 			hair._ColorZone = Level.Zone("ColorZone", back.transform, 0, 0.5f, 3, 3);
 			hair._hairWearZone = Level.Zone("hairWearZone", back.transform, 0, 1.5f, 2, 1);

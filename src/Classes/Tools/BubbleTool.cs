@@ -138,6 +138,7 @@ public class BubbleTool : CollisionTriggerTool
             Random.Range(minDistance, maxDistance) * ySign,
             -m_Bubbles.Count * 0.001f
         );
+        newBubble.localPosition = pos;
 
         m_Bubbles.Add(newBubble);
         _onCountChange.Invoke();
