@@ -34,11 +34,11 @@ public class DialogPopManager : UIManager {
     }
     public static DialogPopManager Show(string csvPath, Action endcb = null, Action<int> playcb = null, Action<int> stopcb = null)
 	{
-        GameObject m_self = Instantiate(ResourcesLoader.loadResources("DialogPop")) as GameObject;
-        m_self.transform.GetComponent<Canvas>().worldCamera = Camera.main;
-        DialogPopManager m_popManager = m_self.GetComponent<DialogPopManager>();
-        m_popManager.initListData(csvPath, endcb, playcb, stopcb);
-        return m_popManager;
+        GameObject go = Instantiate(ResourcesLoader.loadResources("DialogPop")) as GameObject;
+        go.transform.GetComponent<Canvas>().worldCamera = Camera.main;
+        DialogPopManager popManager = go.GetComponent<DialogPopManager>();
+        popManager.initListData(csvPath, endcb, playcb, stopcb);
+        return popManager;
 	}
 
     public void setNextBtnEnable(bool enable)
@@ -97,8 +97,8 @@ public class DialogPopManager : UIManager {
 
     protected override void OnDisable()
     {
-        UIButtonDown m_down = _pushOut.GetComponentInChildren<UIButtonDown>();
-        if (m_down != null) m_down.RemoveListener(btnTouchListener);
+        UIButtonDown buttonDown = _pushOut.GetComponentInChildren<UIButtonDown>();
+        if (buttonDown != null) buttonDown.RemoveListener(btnTouchListener);
     }
 
     bool _isBtnNextCan = true;
@@ -234,7 +234,7 @@ public class DialogPopManager : UIManager {
                 if (string.IsNullOrEmpty(attrValue))
                     continue;
 
-                string attrKey = (string)firstTextData[j];
+                string attrKey = firstTextData[j];
 
                 switch (attrKey.ToString())
                 {
@@ -273,60 +273,60 @@ public class DialogPopManager : UIManager {
             return null;
 
         List<List<string>> csv = new List<List<string>>();
-        List<string> head = new List<string>();
-        string creator = string.Empty;
-        bool insertquote = false;
+        List<string> row = new List<string>();
+        string field = string.Empty;
+        bool inQuotes = false;
         bool fieldStart = true;
 
         for (int i = 0; i < text.Length; i++)
         {
             char chr = text[i];
 
-            if (insertquote)
+            if (inQuotes)
             {
                 if (chr == '"')
                 {
                     if (i < text.Length - 1 && text[i + 1] == '"')
                     {
-                        creator += '"';
+                        field += '"';
                         i++;
                     }
                     else
                     {
-                        insertquote = false;
+                        inQuotes = false;
                     }
                 }
                 else
                 {
-                    creator += chr;
+                    field += chr;
                 }
             }
             else if (chr == '@')
             {
-                head.Add(creator);
-                creator = string.Empty;
+                row.Add(field);
+                field = string.Empty;
                 fieldStart = true;
             }
             else if (chr == '"')
             {
                 if (fieldStart)
                 {
-                    insertquote = true;
+                    inQuotes = true;
                 }
                 else
                 {
-                    creator += chr;
+                    field += chr;
                 }
             }
             else if (chr == '\r' || chr == '\n')
             {
-                if (creator.Length > 0 || fieldStart)
+                if (field.Length > 0 || fieldStart)
                 {
-                    head.Add(creator);
-                    creator = string.Empty;
+                    row.Add(field);
+                    field = string.Empty;
                 }
-                csv.Add(head);
-                head = new List<string>();
+                csv.Add(row);
+                row = new List<string>();
                 fieldStart = true;
 
                 if (i < text.Length - 1 && text[i + 1] == '\n')
@@ -335,18 +335,18 @@ public class DialogPopManager : UIManager {
             else
             {
                 fieldStart = false;
-                creator += chr;
+                field += chr;
             }
         }
 
-        if (creator.Length > 0 || fieldStart && head.Count > 0)
+        if (field.Length > 0 || fieldStart && row.Count > 0)
         {
-            head.Add(creator);
+            row.Add(field);
         }
 
-        if (head.Count > 0)
+        if (row.Count > 0)
         {
-            csv.Add(head);
+            csv.Add(row);
         }
 
         return csv;
