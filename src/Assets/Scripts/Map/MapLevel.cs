@@ -13,13 +13,13 @@ public class MapLevel : MonoBehaviour
     }
 
     bool m_locked = true;
-    GameObject _gameObj;
+    GameObject _mask;
     bool _isPlaying = false;
 
     void Start()
     {
         gameObject.GetComponent<UIButtonDown>().AddListener(OnSpriteClick);
-        _gameObj = transform.Find("mask").gameObject;
+        _mask = transform.Find("mask").gameObject;
     }
 
     
@@ -27,14 +27,14 @@ public class MapLevel : MonoBehaviour
     public void showLocked(bool islock)
     {
         m_locked = islock;
-        if (_gameObj == null)
+        if (_mask == null)
         {
-            _gameObj = transform.Find("mask").gameObject;
+            _mask = transform.Find("mask").gameObject;
         }
         if (m_locked) {
     		
     	}
-        _gameObj.SetActive(m_locked);
+        _mask.SetActive(m_locked);
     }
 
 
