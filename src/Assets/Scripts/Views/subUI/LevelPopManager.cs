@@ -31,18 +31,18 @@ public class LevelPopManager  : PopUpUIManager
 		}
 
 		soundPath = "LevelPop/" + _showPage;
-		AudioClip mClip = Resources.Load<AudioClip>(soundPath);
-		if (mClip)
+		AudioClip clip = Resources.Load<AudioClip>(soundPath);
+		if (clip)
 		{
-			audioGuid = AudioManager.Instance.PlayMusic(mClip, 1);
+			audioGuid = AudioManager.Instance.PlayMusic(clip, 1);
 		}
 
-		StartCoroutine(delayClose(mClip ? mClip.length : 0f));
+		StartCoroutine(delayClose(clip ? clip.length : 0f));
 	}
 
-	private IEnumerator delayClose(float lengthd)
+	private IEnumerator delayClose(float delay)
 	{
-		yield return new WaitForSeconds(lengthd);
+		yield return new WaitForSeconds(delay);
 		Close();
 	}
 

@@ -34,8 +34,8 @@ public class PopCommManager : PopUpUIManager {
     {
         base.Awake();
         _background = _transform.Find("PopUp/Text");
-        string colorStr = string.Format("Popup/text{0}", s_showType);
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>(colorStr, (obj) => {
+        string key = string.Format("Popup/text{0}", s_showType);
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>(key, (obj) => {
             _background.GetComponent<Image>().sprite = obj as Sprite;
         }); 
     }
