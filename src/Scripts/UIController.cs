@@ -248,7 +248,7 @@ public class UIController : ScreenShotUI
 
 	protected void showToolParticles(Vector3 pos)
 	{
-		var ob = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar")) as GameObject;
+		var ob = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar"));
 		ob.transform.SetParent(GameObject.Find("/Canvas").transform, false);
 		ob.transform.position = pos;
 		AudioManager.Instance.PlaySoundEffect("UI/shiny");
@@ -300,7 +300,7 @@ public class UIController : ScreenShotUI
 			m_isLevelDone = true;
 
 			ToolsOnLevelDone();
-			var levelDonePaticle = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel")) as GameObject;
+			var levelDonePaticle = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel"));
 			levelDonePaticle.transform.SetParent(GameObject.Find("/Canvas").transform, false);
 			levelDonePaticle.name = "particles_finishlevel";
 
