@@ -45,15 +45,15 @@ public class CreamsContral : MonoBehaviour
 
     public void addToProgress()
     {
-        float _overper = 0;
-        float _wrik = 0;
+        float clearedAmount = 0;
+        float creamLeft = 0;
         foreach (SpriteRenderer spr in _creamsprite)
         {
-            _overper += 1 - spr.color.a;
-            _wrik+= spr.color.a;
+            clearedAmount += 1 - spr.color.a;
+            creamLeft+= spr.color.a;
         }
-        _proBar.SetPersent(_overper * 100 / 3f);
-        _wrinkles.DOFade(_wrik / 3f, 0.01f);
+        _proBar.SetPersent(clearedAmount * 100 / 3f);
+        _wrinkles.DOFade(creamLeft / 3f, 0.01f);
     }
 
     protected void showToolParticles(Vector3 pos)

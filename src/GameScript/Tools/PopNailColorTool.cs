@@ -32,36 +32,36 @@ public class PopNailColorTool : MakeupTool1
 
     protected override void CreateTempPainter(RenderTexturePainter painter, int indext)
     {
-        var m_tempPainterCanvas = new GameObject("temp paint canvas").AddComponent<RenderTexturePainter>();
-        m_tempPainterCanvas.sortingLayerName = painter.sortingLayerName;
-        m_tempPainterCanvas.sortingOrder = painter.sortingOrder;
-        m_tempPainterCanvas.useSourceTexSize = false;
-        m_tempPainterCanvas.canvasWidth = painter.canvasWidth;
-        m_tempPainterCanvas.canvasHeight = painter.canvasHeight;
-        m_tempPainterCanvas.paintShader = painter.paintShader;
-        m_tempPainterCanvas.scribbleShader = painter.scribbleShader;
-        m_tempPainterCanvas.paintType = RenderTexturePainter.PaintType.Scribble;
-        m_tempPainterCanvas.maskTexture = _maskTex;
-        m_tempPainterCanvas.useVectorGraphic = painter.useVectorGraphic;
+        var tempPainter = new GameObject("temp paint canvas").AddComponent<RenderTexturePainter>();
+        tempPainter.sortingLayerName = painter.sortingLayerName;
+        tempPainter.sortingOrder = painter.sortingOrder;
+        tempPainter.useSourceTexSize = false;
+        tempPainter.canvasWidth = painter.canvasWidth;
+        tempPainter.canvasHeight = painter.canvasHeight;
+        tempPainter.paintShader = painter.paintShader;
+        tempPainter.scribbleShader = painter.scribbleShader;
+        tempPainter.paintType = RenderTexturePainter.PaintType.Scribble;
+        tempPainter.maskTexture = _maskTex;
+        tempPainter.useVectorGraphic = painter.useVectorGraphic;
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>(sourceTexPath[indext] + _sourcetexIndex + ".png", (Object obj) =>
         {
             if (obj != null)
             {
-                m_tempPainterCanvas.sourceTexture = obj as Texture2D;
+                tempPainter.sourceTexture = obj as Texture2D;
             }
         });
-        m_tempPainterCanvas.penTex = penTex != null ? penTex : painter.penTex;
-        m_tempPainterCanvas.brushScale = penScale;
-        m_tempPainterCanvas.isAutoInit = false;
-        m_tempPainterCanvas.isAutoDestroy = true;
-        m_tempPainterCanvas.transform.parent = painter.transform.parent;
-        m_tempPainterCanvas.transform.localPosition = painter.transform.localPosition + new Vector3(0, 0, -0.001f);
-        m_tempPainterCanvas.transform.localScale = painter.transform.localScale;
-        m_tempPainterCanvas.transform.localRotation = painter.transform.localRotation;
-        m_tempPainterCanvas.Init();
-        _tempPainterCanvas.Add(m_tempPainterCanvas);
+        tempPainter.penTex = penTex != null ? penTex : painter.penTex;
+        tempPainter.brushScale = penScale;
+        tempPainter.isAutoInit = false;
+        tempPainter.isAutoDestroy = true;
+        tempPainter.transform.parent = painter.transform.parent;
+        tempPainter.transform.localPosition = painter.transform.localPosition + new Vector3(0, 0, -0.001f);
+        tempPainter.transform.localScale = painter.transform.localScale;
+        tempPainter.transform.localRotation = painter.transform.localRotation;
+        tempPainter.Init();
+        _tempPainterCanvas.Add(tempPainter);
 
-        painter.brushScale = m_tempPainterCanvas.brushScale * 0.9f;
+        painter.brushScale = tempPainter.brushScale * 0.9f;
     }
 
 

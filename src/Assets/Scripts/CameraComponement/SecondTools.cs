@@ -15,10 +15,10 @@ public class SecondTools : MonoBehaviour
         this.transform.localPosition += new Vector3(-200, 0, 0);
         if (_loadToolsPanel == null)
         {
-            Transform _loadTool = this.transform.Find("Load");
-            if (_loadTool != null)
+            Transform loadTool = this.transform.Find("Load");
+            if (loadTool != null)
             {
-                _loadToolsPanel = _loadTool.gameObject;
+                _loadToolsPanel = loadTool.gameObject;
             }
         }
     }
@@ -68,8 +68,8 @@ public class SecondTools : MonoBehaviour
     /// <returns></returns>
     public Transform loadSecondTools(string url)
     {
-        Transform _secondToolPrefab = Resources.Load<Transform>(url);
-        Transform iconTool = GameObject.Instantiate<Transform>(_secondToolPrefab);
+        Transform secondToolPrefab = Resources.Load<Transform>(url);
+        Transform iconTool = GameObject.Instantiate<Transform>(secondToolPrefab);
         _childToolsPanel = iconTool.gameObject;
         iconTool.SetParent(this.transform, false);
         return iconTool;
