@@ -55,9 +55,9 @@ public class CollisionTriggerTool : BaseTool {
         {
             return;
         }
-        Collider2D[] col = filterColliders(hoverObjs);
-        OnToolHover(col);
-        if (col.Length > 0) { 
+        Collider2D[] hoverHitColliders = filterColliders(hoverObjs);
+        OnToolHover(hoverHitColliders);
+        if (hoverHitColliders.Length > 0) { 
             isHovered = true;
         }else
         {

@@ -45,8 +45,8 @@ public class PowderShowTool : ScribbleTool
 
         if (_cleanPainter.isInited)
         {
-            var dragTransform2 = m_drag.triggerPos != null ? m_drag.triggerPos : m_drag.dragTarget;
-            _cleanPainter.Drawing(Camera.main.WorldToScreenPoint(dragTransform2.position));
+            var cleanDrawTarget = m_drag.triggerPos != null ? m_drag.triggerPos : m_drag.dragTarget;
+            _cleanPainter.Drawing(Camera.main.WorldToScreenPoint(cleanDrawTarget.position));
         }
 
         if (!finishflag)
