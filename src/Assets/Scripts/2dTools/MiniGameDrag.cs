@@ -58,7 +58,7 @@ public class MiniGameDrag : CollisionTriggerTool
                         gameObject.SetActive(false);
                     });
 
-                    (col.transform.Find(toolName).GetComponent<Image>() as Image).DOFade(1, 0.2f).SetDelay(0.15f);
+                    col.transform.Find(toolName).GetComponent<Image>().DOFade(1, 0.2f).SetDelay(0.15f);
                 }
                 else
                 {

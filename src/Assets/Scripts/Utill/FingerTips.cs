@@ -12,7 +12,7 @@ public class FingerTips : MonoBehaviour
     public static FingerTips Create(Canvas par = null)
     {
 
-        GameObject fp = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("fingerTips"));
+        GameObject fp = GameObject.Instantiate(Resources.Load<GameObject>("fingerTips"));
 
 
         if (par != null)

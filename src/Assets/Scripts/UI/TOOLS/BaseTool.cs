@@ -598,7 +598,7 @@ public class BaseTool : MonoBehaviour, IPointerClickHandler, IDragHandler, IEndD
 
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject star = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar")) as GameObject;
+        GameObject star = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar"));
         star.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         star.transform.position = pos;
 
