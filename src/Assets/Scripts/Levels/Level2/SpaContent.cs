@@ -25,7 +25,7 @@ public class SpaContent : MonoBehaviour
     MaskTool _Masktool;
     bool isbagVoplaying = false;
     bool _ischanging = false;
-    private GameObject gameobjd;
+    private GameObject _maskBorder;
     int maskindex;
     bool _isfinishMaskbrush = false;
     public Animator _circleFingerTip;
@@ -37,8 +37,7 @@ public class SpaContent : MonoBehaviour
     void preHide()
     {
         colliderPoxs = _poxsss.GetComponentsInChildren<Collider2D>();
-        int num = colliderPoxs.Length;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < colliderPoxs.Length; i++)
         {
             colliderPoxs[i].transform.localScale = Vector3.zero;
         }
@@ -224,8 +223,8 @@ public class SpaContent : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         
-        BaseTool tool1 = _UICanver.getTool("tool2");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool2 = _UICanver.getTool("tool2");
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
         checkToolFinish();
         
     }
@@ -289,11 +288,11 @@ public class SpaContent : MonoBehaviour
     {
         yield return new WaitForSeconds(0f);
         
-        BaseTool tool1 = _UICanver.getTool("tool3");
-        tool1.finishTool();
+        BaseTool tool3 = _UICanver.getTool("tool3");
+        tool3.finishTool();
         showToolParticles(transform.position);
         yield return new WaitForSeconds(0.5f);
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool3.transform.GetComponent<UGUIDrag>().enabled = false;
     }
     
     private void showToolParticles(Vector3 pos)
@@ -339,19 +338,19 @@ public class SpaContent : MonoBehaviour
         if(!_ischanging)
         {
             _ischanging = true;
-            if(gameobjd)
+            if(_maskBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f,1f,1f);
-                gameobjd.transform.localPosition = new Vector3(0f,0f,0f);
+                _maskBorder.transform.SetParent(tool.transform);
+                _maskBorder.transform.localScale = new Vector3(1f,1f,1f);
+                _maskBorder.transform.localPosition = new Vector3(0f,0f,0f);
             }else
             {
                 Sprite sprite = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<UnityEngine.UI.Image>().sprite = sprite;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f,1f,1f);
-                gameobjd.transform.localPosition = new Vector3(0f,0f,0f);
+                _maskBorder = new GameObject("border_");
+                _maskBorder.AddComponent<UnityEngine.UI.Image>().sprite = sprite;
+                _maskBorder.transform.SetParent(tool.transform);
+                _maskBorder.transform.localScale = new Vector3(1f,1f,1f);
+                _maskBorder.transform.localPosition = new Vector3(0f,0f,0f);
             }
             maskindex = tool.toolIndex;
             ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L2Spa/"+maskindex+".png",(obj)=>{
@@ -402,9 +401,9 @@ public class SpaContent : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
         
-        BaseTool tool1 = _UICanver.getTool("tool4");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
-        tool1.transform.DOScale(new Vector3(0f,0f,1f),0.4f).OnComplete(()=>{tool1.gameObject.SetActive(false);});
+        BaseTool tool4 = _UICanver.getTool("tool4");
+        tool4.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool4.transform.DOScale(new Vector3(0f,0f,1f),0.4f).OnComplete(()=>{tool4.gameObject.SetActive(false);});
         showMaskCleanTool();
     }
 
@@ -427,18 +426,18 @@ public class SpaContent : MonoBehaviour
     public void onfinishMaskClean()
     {
         AudioManager.Instance.PlaySoundEffect("Level_2/fresh",1f,0f);
-        BaseTool tool1 = _UICanver.getTool("tool4");
-        tool1.finishTool();
+        BaseTool tool4 = _UICanver.getTool("tool4");
+        tool4.finishTool();
         StartCoroutine(hideTool4_1());
     }
     IEnumerator hideTool4_1()
     {
         yield return new WaitForSeconds(0.7f);
-        BaseTool tool1_1 = _UICanver.getTool("tool4_1");
-        tool1_1.transform.DOScale(Vector3.zero,0.4f).OnComplete(()=>{tool1_1.gameObject.SetActive(false);});
-        BaseTool tool1  = _UICanver.getTool("tool4");
-        tool1.gameObject.SetActive(true);
-        tool1.transform.DOScale(Vector3.one,0.4f);
+        BaseTool tool4_1 = _UICanver.getTool("tool4_1");
+        tool4_1.transform.DOScale(Vector3.zero,0.4f).OnComplete(()=>{tool4_1.gameObject.SetActive(false);});
+        BaseTool tool4  = _UICanver.getTool("tool4");
+        tool4.gameObject.SetActive(true);
+        tool4.transform.DOScale(Vector3.one,0.4f);
         checkToolFinish();
     }
     
@@ -484,10 +483,10 @@ public class SpaContent : MonoBehaviour
         
         yield return new WaitForSeconds(0f);
         
-        BaseTool tool1 = _UICanver.getTool("tool5");
-        tool1.finishTool();
+        BaseTool tool5 = _UICanver.getTool("tool5");
+        tool5.finishTool();
         yield return new WaitForSeconds(0.5f);
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool5.transform.GetComponent<UGUIDrag>().enabled = false;
         checkToolFinish();
     }
     private void checkToolFinish()

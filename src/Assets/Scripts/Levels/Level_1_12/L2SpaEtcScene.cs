@@ -220,8 +220,8 @@ public class L2SpaEtcScene : MonoBehaviour
 	private IEnumerator enableTool2()
 	{
 		yield return new WaitForSeconds(0.5f);
-		BaseTool tool1 = _UICanver.getTool("tool2");
-		tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+		BaseTool tool2 = _UICanver.getTool("tool2");
+		tool2.transform.GetComponent<UGUIDrag>().enabled = false;
 		
 		checkTool1_3finish();
 	}
@@ -234,8 +234,8 @@ public class L2SpaEtcScene : MonoBehaviour
 	private IEnumerator enableTool3()
 	{
 		yield return new WaitForSeconds(0.5f);
-		BaseTool tool1 = _UICanver.getTool("tool3");
-		tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+		BaseTool tool3 = _UICanver.getTool("tool3");
+		tool3.transform.GetComponent<UGUIDrag>().enabled = false;
 		
 		checkTool1_3finish();
 	}
@@ -302,8 +302,8 @@ public class L2SpaEtcScene : MonoBehaviour
 	private IEnumerator enableTool4()
 	{
 		yield return new WaitForSeconds(0.5f);
-		BaseTool tool1 = _UICanver.getTool("tool4");
-		tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+		BaseTool tool4 = _UICanver.getTool("tool4");
+		tool4.transform.GetComponent<UGUIDrag>().enabled = false;
 		
 		checkToolFinish();
 	}
@@ -336,8 +336,8 @@ public class L2SpaEtcScene : MonoBehaviour
 	private IEnumerator enableTool5()
 	{
 		yield return new WaitForSeconds(0.5f);
-		BaseTool tool1 = _UICanver.getTool("tool5");
-		tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+		BaseTool tool5 = _UICanver.getTool("tool5");
+		tool5.transform.GetComponent<UGUIDrag>().enabled = false;
 		
 		checkToolFinish();
 	}
