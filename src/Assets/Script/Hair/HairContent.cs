@@ -42,7 +42,7 @@ public class HairContent : MonoBehaviour
     public ToolsPlate _toolsPlate;
 
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     public UIButtonDown _nextBtn;
 
     private bool _ischanging;
@@ -745,26 +745,26 @@ public class HairContent : MonoBehaviour
         if (!_ischanging) {
             _ischanging = true;
 
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite border = Resources.Load<Sprite>("border_");
 
-                gameobjd = new GameObject();
+                _selectBorder = new GameObject();
 
-                gameobjd.name = "border_";
+                _selectBorder.name = "border_";
 
-                gameobjd.AddComponent<Image>().sprite = border;
+                _selectBorder.AddComponent<Image>().sprite = border;
 
-                gameobjd.transform.SetParent(tool.transform);
+                _selectBorder.transform.SetParent(tool.transform);
 
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
 
             };
 
@@ -870,26 +870,26 @@ public class HairContent : MonoBehaviour
         if (!_ischanging) {		
             _ischanging = true;      
 
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite border = Resources.Load<Sprite>("border_");
 
-                gameobjd = new GameObject();
+                _selectBorder = new GameObject();
 
-                gameobjd.name = "border_";
+                _selectBorder.name = "border_";
 
-                gameobjd.AddComponent<Image>().sprite = border;
+                _selectBorder.AddComponent<Image>().sprite = border;
 
-                gameobjd.transform.SetParent(tool.transform);
+                _selectBorder.transform.SetParent(tool.transform);
 
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
 
             };
 
@@ -988,26 +988,26 @@ public class HairContent : MonoBehaviour
         {
             _ischanging = true;
 
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite border = Resources.Load<Sprite>("border_");
 
-                gameobjd = new GameObject();
+                _selectBorder = new GameObject();
 
-                gameobjd.name = "border_";
+                _selectBorder.name = "border_";
 
-                gameobjd.AddComponent<Image>().sprite = border;
+                _selectBorder.AddComponent<Image>().sprite = border;
 
-                gameobjd.transform.SetParent(tool.transform);
+                _selectBorder.transform.SetParent(tool.transform);
 
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
 
             };
 

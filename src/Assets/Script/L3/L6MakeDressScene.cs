@@ -13,7 +13,7 @@ public class L6MakeDressScene : MonoBehaviour {
     Transform _brDialogHead;
     protected List<Transform> _2ndToolIcons = new List<Transform>();
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     public Transform eyeShadowZone;
     public Transform eyeLashZone;
     public GameObject lipstick_2;
@@ -171,18 +171,18 @@ public class L6MakeDressScene : MonoBehaviour {
     public void onShadowPastered(CollisionClickTool tool, Collider2D col) {
         if (!_ischanging) {
             _ischanging = true;
-            if (gameobjd) {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+            if (_selectBorder) {
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             } else {
 
                 Sprite sp = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<Image>().sprite = sp;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<Image>().sprite = sp;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader tki = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -607,18 +607,18 @@ public class L6MakeDressScene : MonoBehaviour {
     public void onItemPastered(CollisionClickTool tool, Collider2D col) {
         if (!_ischanging) {
             _ischanging = true;
-            if (gameobjd) {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+            if (_selectBorder) {
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             } else {
 
                 Sprite sp = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<Image>().sprite = sp;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<Image>().sprite = sp;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader tki = secondTools.GetComponentInChildren<ToolsImageLoader>();

@@ -13,7 +13,7 @@ public class L6NailScene : MonoBehaviour
     private Vector3 _makemodelPos;
     private Transform _brDialogHead;
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     private FingerTips m_fingerTips;
 
     public SpriteRenderer _topsprite;
@@ -559,20 +559,20 @@ public class L6NailScene : MonoBehaviour
         if (!_ischanging)
         {
             _ischanging = true;
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite boder = (Sprite)Resources.Load("border_", typeof(Sprite));
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<UnityEngine.UI.Image>().sprite = boder;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<UnityEngine.UI.Image>().sprite = boder;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             ToolsImageLoader imageLoader = secondTools.GetComponentInChildren<ToolsImageLoader>();
             if (imageLoader != null)
@@ -693,20 +693,20 @@ public class L6NailScene : MonoBehaviour
         if (!_ischanging)
         {
             _ischanging = true;
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite boder = (Sprite)Resources.Load("border_", typeof(Sprite));
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<UnityEngine.UI.Image>().sprite = boder;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<UnityEngine.UI.Image>().sprite = boder;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             ToolsImageLoader imageLoader = secondTools.GetComponentInChildren<ToolsImageLoader>();
             if (imageLoader != null)

@@ -18,7 +18,7 @@ public class CeremonyContent : MonoBehaviour
     public Transform[] _changeData;
     public ToolsPlate _toolsPlate;
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
 
     public UIButtonDown      _nextBtn;
 
@@ -540,17 +540,17 @@ public class CeremonyContent : MonoBehaviour
 
            _ischanging = true;
 
-           if ( gameobjd ){
-             gameobjd.transform.SetParent(tool.transform);
-             gameobjd.transform.localScale = new Vector3(1, 1, 1);
-             gameobjd.transform.localPosition = new Vector3(0,0,0);
+           if ( _selectBorder ){
+             _selectBorder.transform.SetParent(tool.transform);
+             _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+             _selectBorder.transform.localPosition = new Vector3(0,0,0);
            } else {
              Sprite vs = Resources.Load<Sprite>("border_");
-             gameobjd = new GameObject("border_");
-             gameobjd.AddComponent<Image>().sprite = vs;
-             gameobjd.transform.SetParent(tool.transform);
-             gameobjd.transform.localScale = new Vector3(1, 1, 1);
-             gameobjd.transform.localPosition = new Vector3(0,0,0);
+             _selectBorder = new GameObject("border_");
+             _selectBorder.AddComponent<Image>().sprite = vs;
+             _selectBorder.transform.SetParent(tool.transform);
+             _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+             _selectBorder.transform.localPosition = new Vector3(0,0,0);
            }
 
            var tiamge = secondTools.GetComponentInChildren<ToolsImageLoader>();

@@ -28,7 +28,7 @@ public class DressContent : MonoBehaviour {
     public ToolsPlate _toolsPlate;
 
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     public UIButtonDown _nextBtn;
 
     private int _dressdata = 255;
@@ -335,21 +335,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1,1,1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1,1,1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -440,21 +440,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -557,21 +557,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -667,21 +667,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -777,21 +777,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();

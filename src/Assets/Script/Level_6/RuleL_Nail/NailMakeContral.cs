@@ -11,7 +11,7 @@ public class NailMakeContral : MonoBehaviour
     public L6NailUi _l6UI;
     public SecondToolsPop _nail2ndTools;
     public BaseTool[] _tools;
-    GameObject gameobjd;
+    GameObject _selectBorder;
     public UIButtonDown _btnNext;
     public UIButtonDown _btnClose;
     public UIButtonDown _btnConfirm;
@@ -224,17 +224,17 @@ public class NailMakeContral : MonoBehaviour
     {
         if (!_ischanging) {
             _ischanging = true;
-            if (gameobjd) {
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+            if (_selectBorder) {
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             } else {
                 Sprite _imgsprite = Resources.Load ("border_", typeof(Sprite)) as Sprite;
-                gameobjd = new GameObject ("border_");
-                gameobjd.AddComponent<Image> ().sprite = _imgsprite;
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+                _selectBorder = new GameObject ("border_");
+                _selectBorder.AddComponent<Image> ().sprite = _imgsprite;
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             }
             ToolsImageLoader selectController = _nail2ndTools.GetComponentInChildren<ToolsImageLoader> ();
             if (selectController != null) {
@@ -281,17 +281,17 @@ public class NailMakeContral : MonoBehaviour
     {
         if (!_ischanging) {
             _ischanging = true;
-            if (gameobjd) {
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+            if (_selectBorder) {
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             } else {
                 Sprite _imgsprite = Resources.Load ("border_", typeof(Sprite)) as Sprite;
-                gameobjd = new GameObject ("border_");
-                gameobjd.AddComponent<Image> ().sprite = _imgsprite;
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+                _selectBorder = new GameObject ("border_");
+                _selectBorder.AddComponent<Image> ().sprite = _imgsprite;
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             }
             ToolsImageLoader selectController = _nail2ndTools.GetComponentInChildren<ToolsImageLoader> ();
             if (selectController != null) {
@@ -337,17 +337,17 @@ public class NailMakeContral : MonoBehaviour
     {
         if (!_ischanging) {
             _ischanging = true;
-            if (gameobjd) {
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+            if (_selectBorder) {
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             } else {
                 Sprite _imgsprite = Resources.Load ("border_", typeof(Sprite)) as Sprite;
-                gameobjd = new GameObject ("border_");
-                gameobjd.AddComponent<Image> ().sprite = _imgsprite;
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3 (0f, 0f, 0f);
+                _selectBorder = new GameObject ("border_");
+                _selectBorder.AddComponent<Image> ().sprite = _imgsprite;
+                _selectBorder.transform.SetParent (tool.transform);
+                _selectBorder.transform.localScale = new Vector3 (1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3 (0f, 0f, 0f);
             }
             createStoneToNail (tool.toolIndex);
             StartCoroutine (resetChanging ());

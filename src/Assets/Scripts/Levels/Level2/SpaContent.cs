@@ -25,7 +25,7 @@ public class SpaContent : MonoBehaviour
     MaskTool _Masktool;
     bool isbagVoplaying = false;
     bool _ischanging = false;
-    private GameObject _maskBorder;
+    private GameObject _selectBorder;
     int maskindex;
     bool _isfinishMaskbrush = false;
     public Animator _circleFingerTip;
@@ -338,19 +338,19 @@ public class SpaContent : MonoBehaviour
         if(!_ischanging)
         {
             _ischanging = true;
-            if(_maskBorder)
+            if(_selectBorder)
             {
-                _maskBorder.transform.SetParent(tool.transform);
-                _maskBorder.transform.localScale = new Vector3(1f,1f,1f);
-                _maskBorder.transform.localPosition = new Vector3(0f,0f,0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f,1f,1f);
+                _selectBorder.transform.localPosition = new Vector3(0f,0f,0f);
             }else
             {
                 Sprite sprite = Resources.Load<Sprite>("border_");
-                _maskBorder = new GameObject("border_");
-                _maskBorder.AddComponent<UnityEngine.UI.Image>().sprite = sprite;
-                _maskBorder.transform.SetParent(tool.transform);
-                _maskBorder.transform.localScale = new Vector3(1f,1f,1f);
-                _maskBorder.transform.localPosition = new Vector3(0f,0f,0f);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<UnityEngine.UI.Image>().sprite = sprite;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f,1f,1f);
+                _selectBorder.transform.localPosition = new Vector3(0f,0f,0f);
             }
             maskindex = tool.toolIndex;
             ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L2Spa/"+maskindex+".png",(obj)=>{
