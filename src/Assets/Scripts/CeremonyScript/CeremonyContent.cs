@@ -428,7 +428,7 @@ public class CeremonyContent : MonoBehaviour
     private void dialogDressModel(){
       _model.transform.DOLocalMove(_modelPos, 0.6f, false).OnComplete(() =>
       {
-        DialogPopManager.Show("DialogConfigLevel_7", new System.Action(dialogFinish), new System.Action<int>(dialogPlayCallB), new Action<int>(dialogStopCallB));
+        DialogPopManager.Show("DialogConfigLevel_7", dialogFinish, dialogPlayCallB, dialogStopCallB);
       });
 
       _model.Play("daiji");

@@ -298,7 +298,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Top");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnTopSelectPaster);
+        _imgLoader.OnSelectItem += OnTopSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -308,7 +308,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = topZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onTopPastered);
+            c.OnPastered += onTopPastered;
             if (i%2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -405,7 +405,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Dress");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnDressSelectPaster);
+        _imgLoader.OnSelectItem += OnDressSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -416,7 +416,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = dressZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onDressPastered);
+            c.OnPastered += onDressPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -522,7 +522,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Tail");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnTailSelectPaster);
+        _imgLoader.OnSelectItem += OnTailSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -532,7 +532,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = tailZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onTailPastered);
+            c.OnPastered += onTailPastered;
 
             if (i % 2 == 1)
             {
@@ -632,7 +632,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Fin");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnFinSelectPaster);
+        _imgLoader.OnSelectItem += OnFinSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -643,7 +643,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = finZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onFinPastered);
+            c.OnPastered += onFinPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -742,7 +742,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Bag");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnBagSelectPaster);
+        _imgLoader.OnSelectItem += OnBagSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -753,7 +753,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = bagZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onBagPastered);
+            c.OnPastered += onBagPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);

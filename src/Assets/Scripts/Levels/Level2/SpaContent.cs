@@ -320,7 +320,7 @@ public class SpaContent : MonoBehaviour
             _mask.collidersContainer = _masksZone;
             _mask.updateContainer();
             _mask.toolIndex = i + 1;
-            _mask.OnPastered += new Action<CollisionClickTool,Collider2D>(onMaskPastered);           
+            _mask.OnPastered += onMaskPastered;           
             if(i%2==1)
             {
                 string id = _UICanver.get2ndToolLockId(_mask);
