@@ -118,7 +118,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/o/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyeshadow[0].sprite = obj as Sprite;
             }
@@ -126,7 +126,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/c/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyeshadow[1].sprite = obj as Sprite;
             }
@@ -140,7 +140,7 @@ public class HairContent : MonoBehaviour
         int indext = DressData.Instance.getdata("eyeliner");
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/o/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyeliner[0].sprite = obj as Sprite;
             }
@@ -148,7 +148,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/c/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyeliner[1].sprite = obj as Sprite;
             }
@@ -160,7 +160,7 @@ public class HairContent : MonoBehaviour
         int indext = DressData.Instance.getdata("eyelash");
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/o/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyelash[0].sprite = obj as Sprite;
             }
@@ -168,7 +168,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/c/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeEyelash[1].sprite = obj as Sprite;
             }
@@ -180,7 +180,7 @@ public class HairContent : MonoBehaviour
         int indext = DressData.Instance.getdata("blush");
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/blush/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeBlush.sprite = obj as Sprite;
             }
@@ -193,7 +193,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/1/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[0].sprite = obj as Sprite;
             }
@@ -201,7 +201,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/2/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[1].sprite = obj as Sprite;
             }
@@ -209,7 +209,7 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/3/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[2].sprite = obj as Sprite;
             }
@@ -217,21 +217,21 @@ public class HairContent : MonoBehaviour
 
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/4/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[3].sprite = obj as Sprite;
             }
         });
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/5/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[4].sprite = obj as Sprite;
             }
         });
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/6/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _makeLipstick[5].sprite = obj as Sprite;
             }
@@ -283,7 +283,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L4Dress/top/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _topsprite.sprite = obj as Sprite;
             }
@@ -294,14 +294,14 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L4Dress/dress/" + indext + "_1.png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("dress_dress_1", (obj as Texture2D));
             }
         });
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L4Dress/dress/" + indext + "_2.png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("dress_dress_2", (obj as Texture2D));
             }
@@ -312,7 +312,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L4Dress/bag/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _changeBagSprite.sprite = obj as Sprite;
             }
@@ -323,7 +323,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L4Dress/tail/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("dress_fish_1", (obj as Texture2D), _matailmuiltAlpha);
             }
@@ -334,7 +334,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L4Dress/fin/" + indext + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("dress_fish_2", (obj as Texture2D), _matailmuiltAlpha);
             }
@@ -372,14 +372,14 @@ public class HairContent : MonoBehaviour
 
             ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_1/" + _hair_style + "_" + _hair_color_index + ".png", delegate (Object obj)
             {
-                if (obj != (Object)null)
+                if (obj != null)
                 {
                     _modelArmature.ChangeSpriteMesh("hair_hair_1", (obj as Texture2D), _hairBackSpr.sharedMaterial);
                 }
             });
             ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_2/" + _hair_style + "_" + _hair_color_index + ".png", delegate (Object obj)
             {
-                if (obj != (Object)null)
+                if (obj != null)
                 {
 
                     _modelArmature.ChangeSpriteMesh("hair_hair_2", (obj as Texture2D), _hairBackSpr.sharedMaterial);
@@ -404,14 +404,14 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_1/" + hairstyle + "_" + haircolor + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("hair_hair_1", (obj as Texture2D), _matailmuiltAlpha);
             }
         });
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_2/" + hairstyle + "_" + haircolor + ".png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
 
                 _modelArmature.ChangeSpriteMesh("hair_hair_2", (obj as Texture2D), _matailmuiltAlpha);
@@ -422,7 +422,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_1/0_0.png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 _modelArmature.ChangeSpriteMesh("hair_hair_1", (obj as Texture2D), _matailmuiltAlpha);
             }
@@ -430,7 +430,7 @@ public class HairContent : MonoBehaviour
         });
         ResourcesLoader.Instance.loadStreamingAssets<Texture2D>("L5Hair/Hair_2/0_0.png", delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
 
                 _modelArmature.ChangeSpriteMesh("hair_hair_2", (obj as Texture2D), _matailmuiltAlpha);
@@ -494,7 +494,7 @@ public class HairContent : MonoBehaviour
     {
         _model.transform.parent.DOLocalMove(Vector3.zero, 0.6f).OnComplete(() =>
         {
-            DialogPopManager.Show("DialogConfigLevel_5",new System.Action( dialogFinish), new System.Action<int>(dialogPlayCallB), new System.Action<int>(dialogStopCallB));
+            DialogPopManager.Show("DialogConfigLevel_5",dialogFinish, dialogPlayCallB, dialogStopCallB);
         });
         _model.Play("daiji");
     }
@@ -627,8 +627,8 @@ public class HairContent : MonoBehaviour
     {
 
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _ui.getTool("tool2");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool2 = _ui.getTool("tool2");
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
 
         _nextBtn.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
 
@@ -660,7 +660,7 @@ public class HairContent : MonoBehaviour
     {
         ResourcesLoader.Instance.loadStreamingAssets<Sprite>(path, delegate (Object obj)
         {
-            if (obj != (Object)null)
+            if (obj != null)
             {
                 if (!_isHideBackSpr)
                     _hairBackSpr.sprite = obj as Sprite;
@@ -1045,7 +1045,7 @@ public class HairContent : MonoBehaviour
         {
             ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L5Hair/HairWear/" + _hairWearindex + ".png", delegate (Object obj)
             {
-                if (obj != (Object)null)
+                if (obj != null)
                 {
                     _hairwearSpr.sprite = obj as Sprite;
                 }
