@@ -100,15 +100,15 @@ public class DressContent : MonoBehaviour {
     }
 
     private void addmakeEyeshadow() {
-        int _l = DressData.Instance.getdata("eyeshadow");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("eyeshadow");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyeshadow[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -118,16 +118,16 @@ public class DressContent : MonoBehaviour {
     }
 
     private void addmakeEyeliner() {
-        int _l = DressData.Instance.getdata("eyeliner");
+        int index = DressData.Instance.getdata("eyeliner");
 
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyeliner[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -136,15 +136,15 @@ public class DressContent : MonoBehaviour {
         });
     }
     private void addmakeEyelash(){
-        int _l = DressData.Instance.getdata("eyelash");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("eyelash");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyelash[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -154,8 +154,8 @@ public class DressContent : MonoBehaviour {
     }
     private void addmakeBlush()
     {
-        int _l = DressData.Instance.getdata("blush");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/blush/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("blush");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/blush/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -164,43 +164,43 @@ public class DressContent : MonoBehaviour {
         });
     }
     private void addmakeLipstick() {
-        int _l = DressData.Instance.getdata("lipstick");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/1/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("lipstick");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/1/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/2/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/2/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[1].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/3/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/3/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[2].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/4/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/4/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[3].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/5/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/5/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[4].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/6/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/6/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
