@@ -511,8 +511,8 @@ public class L6NailScene : MonoBehaviour
     IEnumerator tool2Enable()
     {
         yield return new WaitForSeconds(0.5f);
-        var tool1 = _l6UI.getTool("tool2");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        var tool2 = _l6UI.getTool("tool2");
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
         checkMakeFinish();
     }
 
@@ -664,11 +664,11 @@ public class L6NailScene : MonoBehaviour
     public void tool5ONHover()
     {
         _makeToolsPlate.hideTools(0f);
-        Transform handpaintTool = secondTools.loadSecondTools("Hair2nd/Count5");
-        ToolsImageLoader imageLoader = handpaintTool.GetComponent<ToolsImageLoader>();
+        Transform ringTool = secondTools.loadSecondTools("Hair2nd/Count5");
+        ToolsImageLoader imageLoader = ringTool.GetComponent<ToolsImageLoader>();
         imageLoader.OnSelectItem += OnringSelectPaster;
         List<Sprite> imageCon = get2ndToolsSprite("ring");
-        CollisionClickTool[] ccS = handpaintTool.GetComponentsInChildren<CollisionClickTool>();
+        CollisionClickTool[] ccS = ringTool.GetComponentsInChildren<CollisionClickTool>();
         for (int i = 0; i < ccS.Length; i++)
         {
             CollisionClickTool cc = ccS[i];
