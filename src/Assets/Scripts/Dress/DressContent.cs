@@ -860,7 +860,7 @@ public class DressContent : MonoBehaviour {
     /// <param name="pos"></param>
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar")) as GameObject;
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         particles.transform.position = pos;
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
@@ -913,7 +913,7 @@ public class DressContent : MonoBehaviour {
 
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel")) as GameObject;
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
     }
 }

@@ -297,7 +297,7 @@ public class SpaContent : MonoBehaviour
     
     private void showToolParticles(Vector3 pos)
     {
-        GameObject fly = Instantiate(Resources.Load <GameObject>("1toolstar")) as GameObject;
+        GameObject fly = Instantiate(Resources.Load <GameObject>("1toolstar"));
         fly.transform.SetParent(GameObject.Find("/Canvas").transform,false);
         fly.transform.position = pos;
         AudioManager.Instance.PlaySoundEffect("UI/shiny",1f,0f);
@@ -528,7 +528,7 @@ public class SpaContent : MonoBehaviour
     }
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject fly = Instantiate(Resources.Load <GameObject>("particles_finishlevel")) as GameObject;
+        GameObject fly = Instantiate(Resources.Load <GameObject>("particles_finishlevel"));
         fly.transform.SetParent(GameObject.Find("/Canvas").transform,false);
     }
 }

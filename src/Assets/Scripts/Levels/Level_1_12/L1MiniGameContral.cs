@@ -130,7 +130,7 @@ public class L1MiniGameContral : MonoBehaviour {
 	}
 	
 	protected void showToolParticles(Vector3 pos){
-		GameObject particle = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("1toolstarUI"));
+		GameObject particle = GameObject.Instantiate(Resources.Load<GameObject>("1toolstarUI"));
 		particle.transform.SetParent(GameObject.Find("/Canvas").transform,false);
 		particle.transform.position = pos;
 		AudioManager.Instance.PlaySoundEffect("UI/shiny",1,0);

@@ -381,7 +381,7 @@ public class L2SpaEtcScene : MonoBehaviour
 	}
 	
 	protected void showParticlesLevel(Vector3 pos){
-		GameObject particle = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel"));
+		GameObject particle = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel"));
 		particle.transform.SetParent(GameObject.Find("/Canvas").transform,false);
 	}
 }
