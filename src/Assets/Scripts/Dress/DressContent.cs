@@ -28,7 +28,7 @@ public class DressContent : MonoBehaviour {
     public ToolsPlate _toolsPlate;
 
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     public UIButtonDown _nextBtn;
 
     private int _dressdata = 255;
@@ -100,15 +100,15 @@ public class DressContent : MonoBehaviour {
     }
 
     private void addmakeEyeshadow() {
-        int _l = DressData.Instance.getdata("eyeshadow");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("eyeshadow");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyeshadow[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/shadow/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -118,16 +118,16 @@ public class DressContent : MonoBehaviour {
     }
 
     private void addmakeEyeliner() {
-        int _l = DressData.Instance.getdata("eyeliner");
+        int index = DressData.Instance.getdata("eyeliner");
 
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyeliner[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyeline/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -136,15 +136,15 @@ public class DressContent : MonoBehaviour {
         });
     }
     private void addmakeEyelash(){
-        int _l = DressData.Instance.getdata("eyelash");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/o/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("eyelash");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/o/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeEyelash[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/c/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/eyelash/c/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -154,8 +154,8 @@ public class DressContent : MonoBehaviour {
     }
     private void addmakeBlush()
     {
-        int _l = DressData.Instance.getdata("blush");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/blush/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("blush");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/blush/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -164,43 +164,43 @@ public class DressContent : MonoBehaviour {
         });
     }
     private void addmakeLipstick() {
-        int _l = DressData.Instance.getdata("lipstick");
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/1/" + _l + ".png", delegate (UnityEngine.Object obj)
+        int index = DressData.Instance.getdata("lipstick");
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/1/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[0].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/2/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/2/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[1].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/3/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/3/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[2].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/4/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/4/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[3].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/5/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/5/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
                 _makeLipstick[4].sprite = obj as Sprite;
             }
         });
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/6/" + _l + ".png", delegate (UnityEngine.Object obj)
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite>("L3Makeup/lipstick/6/" + index + ".png", delegate (UnityEngine.Object obj)
         {
             if (obj != null)
             {
@@ -298,7 +298,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Top");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnTopSelectPaster);
+        _imgLoader.OnSelectItem += OnTopSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -308,7 +308,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = topZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onTopPastered);
+            c.OnPastered += onTopPastered;
             if (i%2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -335,21 +335,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1,1,1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1,1,1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -405,7 +405,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Dress");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnDressSelectPaster);
+        _imgLoader.OnSelectItem += OnDressSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -416,7 +416,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = dressZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onDressPastered);
+            c.OnPastered += onDressPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -440,21 +440,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -522,7 +522,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Tail");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnTailSelectPaster);
+        _imgLoader.OnSelectItem += OnTailSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -532,7 +532,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = tailZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onTailPastered);
+            c.OnPastered += onTailPastered;
 
             if (i % 2 == 1)
             {
@@ -557,21 +557,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -632,7 +632,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Fin");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnFinSelectPaster);
+        _imgLoader.OnSelectItem += OnFinSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -643,7 +643,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = finZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onFinPastered);
+            c.OnPastered += onFinPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -667,21 +667,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -742,7 +742,7 @@ public class DressContent : MonoBehaviour {
         //show secondTools //
         Transform _tool = secondTools.loadSecondTools("Dress2nd/Bag");
         ToolsImageLoader _imgLoader = _tool.GetComponent<ToolsImageLoader>();
-        _imgLoader.OnSelectItem += new Action(OnBagSelectPaster);
+        _imgLoader.OnSelectItem += OnBagSelectPaster;
 
         //链接
         CollisionClickTool[] _clicktools = _tool.GetComponentsInChildren<CollisionClickTool>();
@@ -753,7 +753,7 @@ public class DressContent : MonoBehaviour {
             c.collidersContainer = bagZone;
             c.updateContainer();
             c.toolIndex = i + 1;
-            c.OnPastered += new Action<CollisionClickTool, Collider2D>(onBagPastered);
+            c.OnPastered += onBagPastered;
             if (i % 2 == 1)
             {
                 string toolId = _ui.getSecondToolLockId(c);
@@ -777,21 +777,21 @@ public class DressContent : MonoBehaviour {
             _ischanging = true;
 
             //粘贴效果在这
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 Sprite _spr = Resources.Load<Sprite>("border_");
-                gameobjd = new GameObject("border_");
-                Image _im1 = gameobjd.AddComponent<Image>();
+                _selectBorder = new GameObject("border_");
+                Image _im1 = _selectBorder.AddComponent<Image>();
                 _im1.sprite = _spr;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1, 1, 1);
+                _selectBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             ToolsImageLoader img_ldr = secondTools.GetComponentInChildren<ToolsImageLoader>();
@@ -860,7 +860,7 @@ public class DressContent : MonoBehaviour {
     /// <param name="pos"></param>
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar")) as GameObject;
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("1toolstar"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         particles.transform.position = pos;
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
@@ -913,7 +913,7 @@ public class DressContent : MonoBehaviour {
 
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel")) as GameObject;
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>("particles_finishlevel"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
     }
 }

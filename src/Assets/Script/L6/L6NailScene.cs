@@ -13,7 +13,7 @@ public class L6NailScene : MonoBehaviour
     private Vector3 _makemodelPos;
     private Transform _brDialogHead;
     public SecondTools secondTools;
-    private GameObject gameobjd;
+    private GameObject _selectBorder;
     private FingerTips m_fingerTips;
 
     public SpriteRenderer _topsprite;
@@ -511,8 +511,8 @@ public class L6NailScene : MonoBehaviour
     IEnumerator tool2Enable()
     {
         yield return new WaitForSeconds(0.5f);
-        var tool1 = _l6UI.getTool("tool2");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        var tool2 = _l6UI.getTool("tool2");
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
         checkMakeFinish();
     }
 
@@ -559,20 +559,20 @@ public class L6NailScene : MonoBehaviour
         if (!_ischanging)
         {
             _ischanging = true;
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite boder = (Sprite)Resources.Load("border_", typeof(Sprite));
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<UnityEngine.UI.Image>().sprite = boder;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<UnityEngine.UI.Image>().sprite = boder;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             ToolsImageLoader imageLoader = secondTools.GetComponentInChildren<ToolsImageLoader>();
             if (imageLoader != null)
@@ -664,11 +664,11 @@ public class L6NailScene : MonoBehaviour
     public void tool5ONHover()
     {
         _makeToolsPlate.hideTools(0f);
-        Transform handpaintTool = secondTools.loadSecondTools("Hair2nd/Count5");
-        ToolsImageLoader imageLoader = handpaintTool.GetComponent<ToolsImageLoader>();
+        Transform ringTool = secondTools.loadSecondTools("Hair2nd/Count5");
+        ToolsImageLoader imageLoader = ringTool.GetComponent<ToolsImageLoader>();
         imageLoader.OnSelectItem += OnringSelectPaster;
         List<Sprite> imageCon = get2ndToolsSprite("ring");
-        CollisionClickTool[] ccS = handpaintTool.GetComponentsInChildren<CollisionClickTool>();
+        CollisionClickTool[] ccS = ringTool.GetComponentsInChildren<CollisionClickTool>();
         for (int i = 0; i < ccS.Length; i++)
         {
             CollisionClickTool cc = ccS[i];
@@ -693,20 +693,20 @@ public class L6NailScene : MonoBehaviour
         if (!_ischanging)
         {
             _ischanging = true;
-            if (gameobjd)
+            if (_selectBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             else
             {
                 Sprite boder = (Sprite)Resources.Load("border_", typeof(Sprite));
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<UnityEngine.UI.Image>().sprite = boder;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1f, 1f, 1f);
-                gameobjd.transform.localPosition = new Vector3(0f, 0f, 0f);
+                _selectBorder = new GameObject("border_");
+                _selectBorder.AddComponent<UnityEngine.UI.Image>().sprite = boder;
+                _selectBorder.transform.SetParent(tool.transform);
+                _selectBorder.transform.localScale = new Vector3(1f, 1f, 1f);
+                _selectBorder.transform.localPosition = new Vector3(0f, 0f, 0f);
             }
             ToolsImageLoader imageLoader = secondTools.GetComponentInChildren<ToolsImageLoader>();
             if (imageLoader != null)
