@@ -369,12 +369,12 @@ public class NailMakeContral : MonoBehaviour
         stone.transform.localPosition = new Vector3 (0f, 0f, 0f);
         Image stoneImg = stone.AddComponent<Image> ();
         stoneImg.color -= new Color (0, 0, 0, 1.0f);
-        ResourcesLoader.Instance.loadStreamingAssets<Sprite> ("L6Nail/NailStone/" + indextemp + ".png", new System.Action<UnityEngine.Object> ((UnityEngine.Object obj) => {
+        ResourcesLoader.Instance.loadStreamingAssets<Sprite> ("L6Nail/NailStone/" + indextemp + ".png", (obj) => {
             if (obj != null) {
                 stoneImg.sprite = obj as Sprite;
                 stoneImg.DOFade (1.0f, 0.1f);
             }
-        }));
+        });
         UGUIDrag stonedrag = stone.AddComponent<UGUIDrag> ();
         stonedrag.dragingParentNode = _nodeStone;
     }
